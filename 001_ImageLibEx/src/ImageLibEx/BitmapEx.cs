@@ -652,22 +652,13 @@ namespace ImageLibEx
         }
 
         /// <summary>
-        /// Any format letter other than b, g or p, case-insensitive, saves as JPEG.
+        /// Any format letter other than b, g or p, case-insensitive, saves as JPEG. The file is
+        /// written through a FileStream, so the path goes through the same file handling as the
+        /// rest of the program's file calls.
         /// </summary>
         public void SaveImage(string filename, string format) {
-            switch (format.ToLower()) {
-                default: //JPEG
-                    bmp.Save(filename, ImageFormat.Jpeg);
-                    break;
-                case "b": //BMP
-                    bmp.Save(filename, ImageFormat.Bmp);
-                    break;
-                case "g": //GIF
-                    bmp.Save(filename, ImageFormat.Gif);
-                    break;
-                case "p": //PNG
-                    bmp.Save(filename, ImageFormat.Png);
-                    break;
+            using (FileStream fs = new FileStream(filename, FileMode.Create)) {
+                SaveImageToStream(fs, format);
             }
         }
 
