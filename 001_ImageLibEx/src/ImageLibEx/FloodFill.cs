@@ -201,6 +201,8 @@ namespace ImageLibEx
 			y[0] = yi;
 
 			i = 0;
+			// A start on stopcol fills nothing, so neither scan runs.
+			if (getcol(xi, yi) == stopcol) i = -1;
 
 			while (i >= 0)
 			{
@@ -208,8 +210,7 @@ namespace ImageLibEx
 				y1 = y[i];
 				i--;
 
-				// Fills every colour until it meets stopcol or the edge. If the start pixel is
-				// stopcol, nothing is filled.
+				// Fills every colour until it meets stopcol or the edge.
 				for (xb = x1; xb <= xhi && getcol(xb, y1) != stopcol; xb++)
 				{
 					setcol(xb, y1, fillcol);
