@@ -143,10 +143,11 @@ timeFormat = "HH:mm";
 tdRunning = Thread.CurrentThread;
 b4pdir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
 cPPC = "true";
-// The code base starts with "file:\", which has six characters, and they are removed to leave a
-// plain path. The platform is marked as desktop only when that prefix is found on a non-CE system.
-if (b4pdir.StartsWith("file:\\")) {
-b4pdir = b4pdir.Remove(0, 6);
+// The code base starts with "file:" and a separator ("file:\" on Windows, "file:/" under Mono). "file:"
+// is removed, and on Windows the separator too, to leave a plain path. The platform is marked as
+// desktop only when that prefix is found on a non-CE system.
+if (b4pdir.StartsWith("file:" + Path.DirectorySeparatorChar)) {
+b4pdir = b4pdir.Remove(0, Path.DirectorySeparatorChar == '\\' ? 6 : 5);
 if (Environment.OSVersion.Platform != PlatformID.WinCE) {cPPC = "false";
 }}
 Thread.SetData(Thread.GetNamedDataSlot("cPPC"), Boolean.Parse(cPPC));
@@ -203,7 +204,7 @@ public static double scaleX = 1, scaleY = 1; // scale x and y
 public static bool autoScale = false;
 public CEnhancedObject CEnhancedObject;
 public CaseInsensitiveComparer caseNotCompare = new CaseInsensitiveComparer();
-public Comparer caseCompare = new Comparer();
+public Comparer caseCompare = new Comparer(cul);
 public CCompareNumbers numbersCompare = new CCompareNumbers();
 public bool quitFlag = false;
 private Other Other;
