@@ -1,0 +1,147 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using System.Threading;
+using System.Windows.Forms;
+using Dbasic;
+using Dbasic.EnhancedControls;
+using Microsoft.Win32;
+using Xunit;
+
+/// <summary>
+/// The real program, started inside the test process as Main starts it: the b4p constructor on its
+/// own STA thread. It is driven on that thread through its subs (htSubs) and its controls' events,
+/// and every dialog it opens is answered here.
+/// </summary>
+sealed class RunningProgram : IDisposable
+{
+	public const string Key = "Software\\ScreenGrabber";
+	public static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+	public b4p Program;
+	public CEnhancedForm Menu;
+	Thread thread;
+
+	/// <summary>
+	/// Starts the program with the given settings in the registry, or with none (a first run).
+	/// Unless fresh, the settings are written over those already there.
+	/// </summary>
+	public static RunningProgram Start(Dictionary<string, string> settings = null, bool fresh = true)
+	{
+		if (fresh) Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(Key, false);
+		if (settings != null)
+		{
+			using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.CreateSubKey(Key))
+				foreach (var pair in settings) key.SetValue(pair.Key, pair.Value);
+		}
+		Form[] before = Forms();
+		RunningProgram running = new RunningProgram();
+		running.thread = new Thread(() => new b4p(new string[0]));
+		running.thread.SetApartmentState(ApartmentState.STA);
+		running.thread.Start();
+		running.Menu = WaitFor(() => Forms().OfType<CEnhancedForm>().FirstOrDefault(f => f.name == "__main_fmscreen" && f.Visible && !before.Contains(f)));
+		running.Program = (b4p)running.Menu.Invoke((Func<object>)(() => Thread.GetData(Thread.GetNamedDataSlot("b4p"))));
+		return running;
+	}
+
+	public static T WaitFor<T>(Func<T> found, int seconds = 20) where T : class
+	{
+		for (DateTime end = DateTime.Now.AddSeconds(seconds); DateTime.Now < end; Thread.Sleep(20))
+		{
+			T result = found();
+			if (result != null) return result;
+		}
+		throw new TimeoutException("Nothing came within " + seconds + " seconds.");
+	}
+
+	static Form[] Forms()
+	{
+		try
+		{
+			return Application.OpenForms.Cast<Form>().ToArray();
+		}
+		catch (InvalidOperationException)
+		{
+			return new Form[0];
+		}
+	}
+
+	public T Ui<T>(Func<T> call)
+	{
+		return (T)Menu.Invoke(call);
+	}
+
+	/// <summary>
+	/// Runs a sub to its end, as an event of the program would.
+	/// </summary>
+	public object Run(string sub, params object[] args)
+	{
+		return Ui(() => ((Delegate)Program.htSubs[sub]).DynamicInvoke(args));
+	}
+
+	/// <summary>
+	/// Starts a sub that opens a dialog; the test answers the dialog and then waits for the sub.
+	/// </summary>
+	public IAsyncResult Post(string sub, params object[] args)
+	{
+		return Menu.BeginInvoke((Action)(() => ((Delegate)Program.htSubs[sub]).DynamicInvoke(args)));
+	}
+
+	public T Control<T>(string name)
+	{
+		return (T)Program.htControls[name];
+	}
+
+	/// <summary>
+	/// Raises a control's event (Click, MouseDown, ...) on the program's thread.
+	/// </summary>
+	public void Raise(Control control, string onEvent, EventArgs args)
+	{
+		Ui(() => typeof(Control).GetMethod(onEvent, BindingFlags.NonPublic | BindingFlags.Instance).Invoke(control, new object[] { args }));
+	}
+
+	public void Click(string name)
+	{
+		Raise(Control<Control>(name), "OnClick", EventArgs.Empty);
+	}
+
+	public void Mouse(string onEvent, int x, int y)
+	{
+		Raise(Menu, onEvent, new MouseEventArgs(MouseButtons.Left, 1, x, y, 0));
+	}
+
+	/// <summary>
+	/// Waits for the next message box, returns its caption and text, and answers it.
+	/// </summary>
+	public static string Answer(DialogResult answer)
+	{
+		Form box = WaitFor(() => Forms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible));
+		string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
+		box.Invoke((Action)(() => box.DialogResult = answer));
+		WaitFor(() => Forms().Contains(box) ? null : box);
+		return text;
+	}
+
+	public static string Setting(string name)
+	{
+		using (RegistryKey key = Microsoft.Win32.Registry.CurrentUser.OpenSubKey(Key))
+			return (string)key.GetValue(name);
+	}
+
+	public bool Ended(int seconds = 20)
+	{
+		return thread.Join(seconds * 1000);
+	}
+
+	/// <summary>
+	/// Ends the program through its Exit sub if it still runs.
+	/// </summary>
+	public void Dispose()
+	{
+		if (thread.IsAlive)
+		{
+			Post("__main_exitprog");
+			Assert.True(Ended());
+		}
+	}
+}
