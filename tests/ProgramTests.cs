@@ -25,7 +25,7 @@ public class ProgramTests
 			Assert.Equal("5", RunningProgram.Setting("ShotsCount"));
 			Assert.Equal("5", RunningProgram.Setting("Delay"));
 			Assert.Equal("ScreenShot", RunningProgram.Setting("FileName"));
-			Assert.Equal(RunningProgram.Dir + "\\Screenshots", RunningProgram.Setting("Folder"));
+			Assert.Equal(RunningProgram.ProgramDir + "\\Screenshots", RunningProgram.Setting("Folder"));
 			Assert.Equal("1", RunningProgram.Setting("PlaySound"));
 			Assert.Equal("1", RunningProgram.Setting("ShowRequests"));
 
@@ -48,7 +48,7 @@ public class ProgramTests
 		{
 			IAsyncResult click = p.Menu.BeginInvoke((Action)(() => p.Click("__main_btcaption")));
 			Assert.Equal("О программе: ScreenGrabber v1.3b\r\nCoding by Dallerio\r\n(c)2010", RunningProgram.Answer(DialogResult.OK));
-			p.Menu.EndInvoke(click);
+			RunningProgram.Finish(p.Menu, click);
 		}
 	}
 

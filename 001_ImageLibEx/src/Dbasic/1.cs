@@ -144,10 +144,11 @@ tdRunning = Thread.CurrentThread;
 b4pdir = Path.GetDirectoryName(Assembly.GetExecutingAssembly().GetName().CodeBase);
 cPPC = "true";
 // The code base starts with "file:" and a separator ("file:\" on Windows, "file:/" under Mono). "file:"
-// is removed, and on Windows the separator too, to leave a plain path. The platform is marked as
-// desktop only when that prefix is found on a non-CE system.
+// is removed, and on Windows the separator too, to leave a plain path. Under Mono the path is then
+// written with backslashes, as every path of the program is (MONO_IOMAP maps them). The platform is
+// marked as desktop only when that prefix is found on a non-CE system.
 if (b4pdir.StartsWith("file:" + Path.DirectorySeparatorChar)) {
-b4pdir = b4pdir.Remove(0, Path.DirectorySeparatorChar == '\\' ? 6 : 5);
+b4pdir = b4pdir.Remove(0, Path.DirectorySeparatorChar == '\\' ? 6 : 5).Replace(Path.DirectorySeparatorChar, '\\');
 if (Environment.OSVersion.Platform != PlatformID.WinCE) {cPPC = "false";
 }}
 Thread.SetData(Thread.GetNamedDataSlot("cPPC"), Boolean.Parse(cPPC));
