@@ -13,7 +13,8 @@ namespace fgControls.fgControls
 		public string SelectedDir = "";
 
 		/// <summary>
-		/// Shows the folder dialog at startFolder and returns true when a folder was chosen.
+		/// Shows the folder dialog at startFolder and returns true when a folder was chosen. Folders
+		/// are given and taken with backslashes, as on the device.
 		/// </summary>
 		public bool ShowDialog(string startFolder)
 		{
@@ -23,7 +24,7 @@ namespace fgControls.fgControls
 				dialog.SelectedPath = startFolder.Replace('\\', Path.DirectorySeparatorChar);
 				if (dialog.ShowDialog() != DialogResult.OK)
 					return false;
-				SelectedDir = dialog.SelectedPath;
+				SelectedDir = dialog.SelectedPath.Replace(Path.DirectorySeparatorChar, '\\');
 				return true;
 			}
 		}
