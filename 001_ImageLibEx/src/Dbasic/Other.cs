@@ -39,11 +39,18 @@ namespace Dbasic
 
 		/// <summary>
 		/// Opens the file (relative to the program's folder) with the program the system has for it.
+		/// Under Mono that is the desktop's opener, xdg-open, which takes the file alone.
 		/// </summary>
 		public void Shell(string file, string args)
 		{
-			ProcessStartInfo info = new ProcessStartInfo(Path.Combine(program.b4pdir, file.Replace('\\', Path.DirectorySeparatorChar)), args);
+			string path = Path.Combine(program.b4pdir, file).Replace('\\', Path.DirectorySeparatorChar);
+			ProcessStartInfo info = new ProcessStartInfo(path, args);
 			info.UseShellExecute = true;
+			if (Environment.OSVersion.Platform == PlatformID.Unix)
+			{
+				info = new ProcessStartInfo("xdg-open", "\"" + path + "\"");
+				info.UseShellExecute = false;
+			}
 			Process.Start(info);
 		}
 
