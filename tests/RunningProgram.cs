@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
 using System.Reflection;
 using System.Threading;
@@ -18,6 +19,10 @@ sealed class RunningProgram : IDisposable
 {
 	public const string Key = "Software\\ScreenGrabber";
 	public static readonly string Dir = AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/');
+	/// <summary>
+	/// The program's folder as the program writes it, with backslashes.
+	/// </summary>
+	public static readonly string ProgramDir = Dir.Replace('/', '\\');
 	public b4p Program;
 	public CEnhancedForm Menu;
 	Thread thread;
@@ -87,6 +92,16 @@ sealed class RunningProgram : IDisposable
 		return Menu.BeginInvoke((Action)(() => ((Delegate)Program.htSubs[sub]).DynamicInvoke(args)));
 	}
 
+	/// <summary>
+	/// Waits for what Post or BeginInvoke started; it fails, rather than waits for ever, on a dialog
+	/// that nobody answers.
+	/// </summary>
+	public static void Finish(Control control, IAsyncResult started)
+	{
+		Assert.True(started.AsyncWaitHandle.WaitOne(20000), "The call did not end: is a dialog open?");
+		control.EndInvoke(started);
+	}
+
 	public T Control<T>(string name)
 	{
 		return (T)Program.htControls[name];
@@ -120,6 +135,27 @@ sealed class RunningProgram : IDisposable
 		box.Invoke((Action)(() => box.DialogResult = answer));
 		WaitFor(() => Forms().Contains(box) ? null : box);
 		return text;
+	}
+
+	static string openedLog;
+
+	/// <summary>
+	/// Puts a stand-in for the desktop's opener (xdg-open) first on PATH, and returns the log into
+	/// which it writes each file it is given, a line each.
+	/// </summary>
+	public static string OpenerLog()
+	{
+		if (openedLog == null)
+		{
+			string dir = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid().ToString("N"));
+			Directory.CreateDirectory(dir);
+			openedLog = Path.Combine(dir, "opened.log");
+			File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + openedLog + "\n");
+			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
+			Environment.SetEnvironmentVariable("PATH", dir + ":" + Environment.GetEnvironmentVariable("PATH"));
+		}
+		File.WriteAllText(openedLog, "");
+		return openedLog;
 	}
 
 	public static string Setting(string name)
