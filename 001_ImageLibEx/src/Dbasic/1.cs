@@ -730,7 +730,7 @@ CEnhancedObject.htShemotAzamim.Remove(htControls["__main_de"]);
 __main_de = new ImageLibEx.DrawerEx(__main_fmscreen.MyBitmap);
 htControls["__main_de"] = __main_de;
 CEnhancedObject.htShemotAzamim[__main_de] = "__main_de";
-__main_de.DrawRectangle2(__main_pe.Value, (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (4))))), (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (4))))), (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (2))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (2))))));
+__main_de.DrawRectangle2(__main_pe.Value, (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (4))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (4))))), (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (2))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (2))))));
 __main_fmscreen.Refresh();
 return "";
 }
