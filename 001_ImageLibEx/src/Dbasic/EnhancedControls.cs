@@ -185,6 +185,19 @@ namespace Dbasic.EnhancedControls
 			e.Graphics.DrawImage(MyBitmap, 0, 0, MyBitmap.Width, MyBitmap.Height);
 		}
 
+		/// <summary>
+		/// Repaints the form and sends the drawing to the display before returning, since the program
+		/// may read the screen right after (the area capture).
+		/// </summary>
+		public override void Refresh()
+		{
+			base.Refresh();
+			using (Graphics g = CreateGraphics())
+			{
+				g.Flush(System.Drawing.Drawing2D.FlushIntention.Sync);
+			}
+		}
+
 		protected override void OnFormClosing(FormClosingEventArgs e)
 		{
 			base.OnFormClosing(e);
