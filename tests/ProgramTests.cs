@@ -13,12 +13,9 @@ public class ProgramTests
 	[Fact]
 	public void StartWritesTheDefaultsAndShowsTheMenuOverTheCapture()
 	{
-		Form marker = new Form { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(600, 300, 80, 80), BackColor = Color.FromArgb(200, 40, 90) };
-		marker.Show();
-		for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
+		using (new Marker(new Rectangle(600, 300, 80, 80), Color.FromArgb(200, 40, 90)))
 		using (RunningProgram p = RunningProgram.Start())
 		{
-			marker.Close();
 			Assert.Equal("false", b4p.cPPC);
 			Assert.Equal("jpeg", RunningProgram.Setting("Format"));
 			Assert.Equal("100", RunningProgram.Setting("Zoom"));

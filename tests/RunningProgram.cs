@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
@@ -179,5 +180,39 @@ sealed class RunningProgram : IDisposable
 			Post("__main_exitprog");
 			Assert.True(Ended());
 		}
+	}
+}
+
+/// <summary>
+/// A window of one colour on the X screen, painted by a thread of its own, so that the screen holds
+/// something known to capture.
+/// </summary>
+sealed class Marker : IDisposable
+{
+	public readonly Rectangle Bounds;
+	public readonly Color Color;
+	Form form;
+	Thread thread;
+
+	public Marker(Rectangle bounds, Color color)
+	{
+		Bounds = bounds;
+		Color = color;
+		ManualResetEvent shown = new ManualResetEvent(false);
+		thread = new Thread(() =>
+		{
+			form = new Form { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, Bounds = bounds, BackColor = color };
+			form.Shown += delegate { shown.Set(); };
+			Application.Run(form);
+		});
+		thread.Start();
+		shown.WaitOne();
+		Thread.Sleep(300);
+	}
+
+	public void Dispose()
+	{
+		form.Invoke((Action)form.Close);
+		thread.Join();
 	}
 }
