@@ -176,6 +176,11 @@ namespace Dbasic.EnhancedControls
 			{
 				program.mainForm = program.shownForm = this;
 			}
+			else if (this != program.mainForm)
+			{
+				// Owned by the main form, which may be full screen on top, so that it shows above it.
+				Owner = program.mainForm;
+			}
 			Show();
 			BringToFront();
 		}
