@@ -226,10 +226,11 @@ namespace Dbasic.EnhancedControls
 			base.OnFormClosed(e);
 			if (this == program.mainForm)
 			{
-				program.CloseProgram();
 				// Ends the message loop even when a dialog that the closing sub shows afterwards takes
-				// the quit message that closing the main form posted.
+				// the quit message that closing the main form posted. It goes first, while the main
+				// form still has the window that the quit message is sent to.
 				Application.ExitThread();
+				program.CloseProgram();
 			}
 		}
 	}
