@@ -227,12 +227,9 @@ public class LibraryTests
 	[Fact]
 	public void ScreenCaptureReadsTheScreen()
 	{
-		Form form = new Form { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, Bounds = new Rectangle(100, 120, 60, 40), BackColor = Color.FromArgb(10, 200, 30), TopMost = true };
-		form.Show();
-		for (int i = 0; i < 20; i++) { Application.DoEvents(); System.Threading.Thread.Sleep(20); }
 		BitmapEx be = new BitmapEx();
-		be.ScreenCapture(new Rectangle(110, 130, 20, 10));
-		form.Close();
+		using (new Marker(new Rectangle(100, 120, 60, 40), Color.FromArgb(10, 200, 30)))
+			be.ScreenCapture(new Rectangle(110, 130, 20, 10));
 		Assert.Equal(new Size(20, 10), new Size(be.Width, be.Height));
 		Assert.Equal(Color.FromArgb(10, 200, 30).ToArgb(), be.GetPixel(0, 0));
 		Assert.Equal(Color.FromArgb(10, 200, 30).ToArgb(), be.GetPixel(19, 9));

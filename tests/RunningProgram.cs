@@ -4,6 +4,7 @@ using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Reflection;
+using System.Runtime.InteropServices;
 using System.Threading;
 using System.Windows.Forms;
 using Dbasic;
@@ -184,35 +185,30 @@ sealed class RunningProgram : IDisposable
 }
 
 /// <summary>
-/// A window of one colour on the X screen, painted by a thread of its own, so that the screen holds
-/// something known to capture.
+/// A window of one colour on the X screen. The X server paints it, so that the screen holds
+/// something known to capture without a message loop in the tests.
 /// </summary>
 sealed class Marker : IDisposable
 {
-	public readonly Rectangle Bounds;
-	public readonly Color Color;
-	Form form;
-	Thread thread;
+	[DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+	[DllImport("libX11.so.6")] static extern IntPtr XDefaultRootWindow(IntPtr display);
+	[DllImport("libX11.so.6")] static extern IntPtr XCreateSimpleWindow(IntPtr display, IntPtr parent, int x, int y, uint width, uint height, uint borderWidth, UIntPtr border, UIntPtr background);
+	[DllImport("libX11.so.6")] static extern int XMapWindow(IntPtr display, IntPtr window);
+	[DllImport("libX11.so.6")] static extern int XSync(IntPtr display, bool discard);
+	[DllImport("libX11.so.6")] static extern int XCloseDisplay(IntPtr display);
+	IntPtr display;
 
 	public Marker(Rectangle bounds, Color color)
 	{
-		Bounds = bounds;
-		Color = color;
-		ManualResetEvent shown = new ManualResetEvent(false);
-		thread = new Thread(() =>
-		{
-			form = new Form { FormBorderStyle = FormBorderStyle.None, StartPosition = FormStartPosition.Manual, Bounds = bounds, BackColor = color };
-			form.Shown += delegate { shown.Set(); };
-			Application.Run(form);
-		});
-		thread.Start();
-		shown.WaitOne();
-		Thread.Sleep(300);
+		display = XOpenDisplay(IntPtr.Zero);
+		IntPtr window = XCreateSimpleWindow(display, XDefaultRootWindow(display), bounds.X, bounds.Y, (uint)bounds.Width, (uint)bounds.Height, 0, UIntPtr.Zero, new UIntPtr((uint)(color.ToArgb() & 0xFFFFFF)));
+		XMapWindow(display, window);
+		XSync(display, false);
+		Thread.Sleep(100);
 	}
 
 	public void Dispose()
 	{
-		form.Invoke((Action)form.Close);
-		thread.Join();
+		XCloseDisplay(display);
 	}
 }
