@@ -144,6 +144,8 @@ namespace Dbasic.EnhancedControls
 		public Bitmap MyBitmap;
 		public Graphics graphics;
 		internal b4p.del0 closeSub;
+		private bool disposeWhenLoopEnds, loopEnded;
+		private Timer quitTimer;
 
 		public CEnhancedForm(b4p program)
 		{
@@ -221,16 +223,48 @@ namespace Dbasic.EnhancedControls
 			}
 		}
 
+		/// <summary>
+		/// The main form keeps its window until its thread's message loop has ended, and is disposed
+		/// then: Mono drops the loop's quit message when the window it was sent to is gone.
+		/// </summary>
+		protected override void Dispose(bool disposing)
+		{
+			if (disposing && this == program.mainForm && !loopEnded)
+			{
+				if (!disposeWhenLoopEnds)
+				{
+					disposeWhenLoopEnds = true;
+					Application.ThreadExit += LoopEnded;
+				}
+				return;
+			}
+			base.Dispose(disposing);
+		}
+
+		private void LoopEnded(object sender, EventArgs e)
+		{
+			if (System.Threading.Thread.CurrentThread == program.tdRunning)
+			{
+				Application.ThreadExit -= LoopEnded;
+				loopEnded = true;
+				quitTimer.Dispose();
+				Dispose();
+			}
+		}
+
 		protected override void OnFormClosed(FormClosedEventArgs e)
 		{
 			base.OnFormClosed(e);
 			if (this == program.mainForm)
 			{
-				// Ends the message loop even when a dialog that the closing sub shows afterwards takes
-				// the quit message that closing the main form posted. It goes first, while the main
-				// form still has the window that the quit message is sent to.
-				Application.ExitThread();
 				program.CloseProgram();
+				// Under Mono the quit message that closing the main form posts can be taken by a dialog
+				// that the closing sub shows afterwards, or by a nested message pump, so it is posted
+				// again until the message loop has ended.
+				quitTimer = new Timer();
+				quitTimer.Interval = 10;
+				quitTimer.Tick += delegate { Application.ExitThread(); };
+				quitTimer.Start();
 			}
 		}
 	}
