@@ -77,7 +77,7 @@ public class CaptureTests
 			Control ok = p.Control<Control>("__main_btok"), cancel = p.Control<Control>("__main_btcancel");
 			Point guide = new Point(ScreenWidth / 4, ScreenHeight / 4);
 			p.Click("__main_btselarea");
-			Assert.False(p.Control<Control>("__main_btfs").Visible);
+			Assert.False(p.Ui(() => p.Control<Control>("__main_btfs").Visible));
 			Assert.Equal(Color.Red.ToArgb(), p.Ui(() => p.Menu.MyBitmap.GetPixel(guide.X, guide.Y).ToArgb()));
 
 			// A drag up and left shows no OK.
@@ -124,7 +124,7 @@ public class CaptureTests
 		{
 			DateTime start = DateTime.Now;
 			IAsyncResult click = p.Menu.BeginInvoke((Action)(() => p.Click("__main_btmultifs")));
-			Form done = RunningProgram.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible), 60);
+			Form done = RunningProgram.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.InvokeRequired), 60);
 			took = DateTime.Now - start;
 			Assert.False(p.Ui(() => p.Menu.Visible));
 			string message = RunningProgram.Answer(DialogResult.OK);

@@ -26,13 +26,13 @@ public class ProgramTests
 			Assert.Equal("1", RunningProgram.Setting("PlaySound"));
 			Assert.Equal("1", RunningProgram.Setting("ShowRequests"));
 
-			Assert.Equal("Настройки: JPEG, 100%", p.Control<Control>("__main_btoptionsmonitor").Text);
-			Assert.Equal("Авто: 5 шт / 5 сек", p.Control<Control>("__main_btmultifs").Text);
-			Assert.Equal("ScreenGrabber", p.Control<Control>("__main_btcaption").Text);
+			Assert.Equal("Настройки: JPEG, 100%", p.Text("__main_btoptionsmonitor"));
+			Assert.Equal("Авто: 5 шт / 5 сек", p.Text("__main_btmultifs"));
+			Assert.Equal("ScreenGrabber", p.Text("__main_btcaption"));
 			Assert.Same(p.Menu, p.Program.mainForm);
 			Assert.Equal(Screen.PrimaryScreen.Bounds, p.Ui(() => p.Menu.Bounds));
-			Assert.Equal(FormBorderStyle.None, p.Menu.FormBorderStyle);
-			Assert.True(p.Menu.TopMost);
+			Assert.Equal(FormBorderStyle.None, p.Ui(() => p.Menu.FormBorderStyle));
+			Assert.True(p.Ui(() => p.Menu.TopMost));
 			Assert.Equal(Color.FromArgb(200, 40, 90).ToArgb(), p.Ui(() => p.Menu.MyBitmap.GetPixel(640, 340).ToArgb()));
 		}
 	}
@@ -73,7 +73,7 @@ public class ProgramTests
 			p.Post("__main_btoptionsmonitor_click");
 			Assert.StartsWith("Basic4ppc: An error occurred on sub _main_showsettings.", RunningProgram.Answer(DialogResult.Yes));
 			Assert.False(p.Ended(1));
-			Assert.Equal("Авто: 5 шт / 999 сек", p.Control<Control>("__main_btmultifs").Text);
+			Assert.Equal("Авто: 5 шт / 999 сек", p.Text("__main_btmultifs"));
 			p.Post("__main_btoptionsmonitor_click");
 			RunningProgram.Answer(DialogResult.No);
 			Assert.True(p.Ended());
@@ -106,7 +106,7 @@ public class ProgramTests
 		{
 			Control caption = p.Control<Control>("__main_btcaption");
 			Assert.Equal(new Rectangle(20, 40, 440, 70), p.Ui(() => caption.Bounds));
-			Assert.Equal(13f, caption.Font.Size);
+			Assert.Equal(13f, p.Ui(() => caption.Font.Size));
 			Control exit = p.Control<Control>("__main_btexit");
 			Assert.Equal(new Rectangle(20, Screen.PrimaryScreen.Bounds.Height - 52 - 70, 440, 70), p.Ui(() => exit.Bounds));
 			Assert.Equal(new Point(312, 184), p.Ui(() => p.Control<Control>("__main_nudcount").Location));
@@ -124,8 +124,8 @@ public class ProgramTests
 		RunningProgram p = RunningProgram.Start(new Dictionary<string, string> { { "Format", "png" }, { "ShotsCount", "0" }, { "PlaySound", "yes" }, { "ShowRequests", "0" } }, false);
 		using (p)
 		{
-			Assert.Equal("Настройки: PNG, 100%", p.Control<Control>("__main_btoptionsmonitor").Text);
-			Assert.Equal("Авто: 0 шт / 5 сек", p.Control<Control>("__main_btmultifs").Text);
+			Assert.Equal("Настройки: PNG, 100%", p.Text("__main_btoptionsmonitor"));
+			Assert.Equal("Авто: 0 шт / 5 сек", p.Text("__main_btmultifs"));
 			// Only "0" turns a flag off; the flags are written back as "0" or "1".
 			Assert.Equal("1", RunningProgram.Setting("PlaySound"));
 			Assert.Equal("0", RunningProgram.Setting("ShowRequests"));
@@ -150,11 +150,11 @@ public class ProgramTests
 			using (RunningProgram p = RunningProgram.Start())
 			{
 				CEnhancedImageButton exit = p.Control<CEnhancedImageButton>("__main_btexit");
-				Assert.Equal(new Size(4, 2), exit.MyBitmap.Size);
+				Assert.Equal(new Size(4, 2), p.Ui(() => exit.MyBitmap.Size));
 				Assert.True(exit.Transparent);
-				Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), exit.ForeColor.ToArgb());
-				Assert.NotNull(p.Control<CEnhancedImageButton>("__main_btcaption").MyBitmap);
-				Assert.Equal("", p.Control<Control>("__main_btcaption").Text);
+				Assert.Equal(Color.FromArgb(255, 128, 0).ToArgb(), p.Ui(() => exit.ForeColor.ToArgb()));
+				Assert.NotNull(p.Ui(() => p.Control<CEnhancedImageButton>("__main_btcaption").MyBitmap));
+				Assert.Equal("", p.Text("__main_btcaption"));
 			}
 		}
 		finally

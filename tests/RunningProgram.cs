@@ -35,6 +35,10 @@ sealed class RunningProgram : IDisposable
 	/// </summary>
 	public static RunningProgram Start(Dictionary<string, string> settings = null, bool fresh = true)
 	{
+		// libgdiplus may free a font twice when the finalizer thread deletes one while a UI thread
+		// works with fonts, so the fonts that earlier runs left are deleted before this run starts.
+		GC.Collect();
+		GC.WaitForPendingFinalizers();
 		if (fresh) Microsoft.Win32.Registry.CurrentUser.DeleteSubKeyTree(Key, false);
 		if (settings != null)
 		{
@@ -46,7 +50,7 @@ sealed class RunningProgram : IDisposable
 		running.thread = new Thread(() => new b4p(new string[0]));
 		running.thread.SetApartmentState(ApartmentState.STA);
 		running.thread.Start();
-		running.Menu = WaitFor(() => Forms().OfType<CEnhancedForm>().FirstOrDefault(f => f.name == "__main_fmscreen" && f.Visible && !before.Contains(f)));
+		running.Menu = WaitFor(() => Forms().OfType<CEnhancedForm>().FirstOrDefault(f => f.name == "__main_fmscreen" && f.Visible && !before.Contains(f) && f.InvokeRequired));
 		running.Program = (b4p)running.Menu.Invoke((Func<object>)(() => Thread.GetData(Thread.GetNamedDataSlot("b4p"))));
 		return running;
 	}
@@ -104,6 +108,14 @@ sealed class RunningProgram : IDisposable
 		control.EndInvoke(started);
 	}
 
+	/// <summary>
+	/// The Text of a control, read on the program's thread.
+	/// </summary>
+	public string Text(string name)
+	{
+		return Ui(() => Control<Control>(name).Text);
+	}
+
 	public T Control<T>(string name)
 	{
 		return (T)Program.htControls[name];
@@ -132,7 +144,7 @@ sealed class RunningProgram : IDisposable
 	/// </summary>
 	public static string Answer(DialogResult answer)
 	{
-		Form box = WaitFor(() => Forms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible));
+		Form box = WaitFor(() => Forms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.InvokeRequired));
 		string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
 		box.Invoke((Action)(() => box.DialogResult = answer));
 		WaitFor(() => Forms().Contains(box) ? null : box);

@@ -66,8 +66,8 @@ public class SettingsTests
 			});
 			Closed(p, Close(p));
 			Assert.Equal(new[] { "png", "50", "3", "0", "Shot {Date}", folder, "0", "1" }, Saved());
-			Assert.Equal("Настройки: PNG, 50%", p.Control<Control>("__main_btoptionsmonitor").Text);
-			Assert.Equal("Авто: 3 шт / 0 сек", p.Control<Control>("__main_btmultifs").Text);
+			Assert.Equal("Настройки: PNG, 50%", p.Text("__main_btoptionsmonitor"));
+			Assert.Equal("Авто: 3 шт / 0 сек", p.Text("__main_btmultifs"));
 
 			p.Ui(() => { name.Text = "other"; return sound.Checked = true; });
 			Open(p);
@@ -130,8 +130,8 @@ public class SettingsTests
 		using (RunningProgram p = RunningProgram.Start(new Dictionary<string, string> { { "Format", "gif" }, { "Zoom", "150" } }, false))
 		{
 			Open(p);
-			Assert.Equal("GIF", p.Control<ComboBox>("__main_cbformat").Text);
-			Assert.Equal("150", p.Control<ComboBox>("__main_cbzoom").Text);
+			Assert.Equal("GIF", p.Text("__main_cbformat"));
+			Assert.Equal("150", p.Text("__main_cbzoom"));
 			Closed(p, Close(p));
 		}
 		using (RunningProgram p = RunningProgram.Start(new Dictionary<string, string> { { "Format", "GIF" }, { "Zoom", "75" } }, false))
@@ -156,17 +156,17 @@ public class SettingsTests
 			TextBox name = p.Control<TextBox>("__main_tbname"), path = p.Control<TextBox>("__main_tbpath");
 			p.Ui(() => { path.Text = "shots"; name.Focus(); return name.SelectionStart = 2; });
 			p.Click("__main_btdate");
-			Assert.Equal("Sc{Date}reenShot", name.Text);
+			Assert.Equal("Sc{Date}reenShot", p.Text("__main_tbname"));
 			Assert.Equal(new[] { 2, 6 }, p.Ui(() => new[] { name.SelectionStart, name.SelectionLength }));
 			p.Ui(() => name.SelectionStart = 0);
 			p.Click("__main_btdate");
-			Assert.Equal("Sc{Date}reenShot", name.Text);
+			Assert.Equal("Sc{Date}reenShot", p.Text("__main_tbname"));
 
 			p.Ui(() => { path.Focus(); return path.SelectionStart = 5; });
 			p.Click("__main_bttime");
 			p.Click("__main_btdate");
-			Assert.Equal("shots{Date}{Time}", path.Text);
-			Assert.Equal("Sc{Date}reenShot", name.Text);
+			Assert.Equal("shots{Date}{Time}", p.Text("__main_tbpath"));
+			Assert.Equal("Sc{Date}reenShot", p.Text("__main_tbname"));
 			Closed(p, Close(p));
 		}
 	}
@@ -182,7 +182,7 @@ public class SettingsTests
 			foreach (string button in new[] { "cancelButton", "okButton" })
 			{
 				IAsyncResult click = p.Menu.BeginInvoke((Action)(() => p.Click("__main_btpathchoose")));
-				Form dialog = RunningProgram.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && Find(f, c => c is TreeView) != null));
+				Form dialog = RunningProgram.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.Visible && f.InvokeRequired && Find(f, c => c is TreeView) != null));
 				TreeView tree = (TreeView)Find(dialog, c => c is TreeView);
 				dialog.Invoke((Action)(() =>
 				{
@@ -190,7 +190,7 @@ public class SettingsTests
 					((Button)Find(dialog, c => c is Button && c.Text == (button == "okButton" ? "OK" : "Cancel"))).PerformClick();
 				}));
 				RunningProgram.Finish(p.Menu, click);
-				Assert.Equal(button == "okButton" ? Environment.GetFolderPath(Environment.SpecialFolder.Personal).Replace('/', '\\') : RunningProgram.ProgramDir + "\\Screenshots", path.Text);
+				Assert.Equal(button == "okButton" ? Environment.GetFolderPath(Environment.SpecialFolder.Personal).Replace('/', '\\') : RunningProgram.ProgramDir + "\\Screenshots", p.Text("__main_tbpath"));
 			}
 			Closed(p, Close(p));
 		}
