@@ -18,8 +18,7 @@ public class CaptureTests
 	/// </summary>
 	static Tuple<string, string> Folder()
 	{
-		string dir = Path.Combine(Path.GetTempPath(), "shots-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
+		string dir = RunningProgram.TempDir();
 		return Tuple.Create(dir, dir.Replace('/', '\\'));
 	}
 
@@ -124,7 +123,7 @@ public class CaptureTests
 		{
 			DateTime start = DateTime.Now;
 			IAsyncResult click = p.Menu.BeginInvoke((Action)(() => p.Click("__main_btmultifs")));
-			Form done = RunningProgram.WaitFor(() => Application.OpenForms.Cast<Form>().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.InvokeRequired), 60);
+			RunningProgram.Box(60);
 			took = DateTime.Now - start;
 			Assert.False(p.Ui(() => p.Menu.Visible));
 			string message = RunningProgram.Answer(DialogResult.OK);

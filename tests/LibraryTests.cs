@@ -25,18 +25,11 @@ public class LibraryTests
 		return Color.FromArgb(value, value, value);
 	}
 
-	static string TempDir()
-	{
-		string dir = Path.Combine(Path.GetTempPath(), "sgtest-" + Guid.NewGuid().ToString("N"));
-		Directory.CreateDirectory(dir);
-		return dir;
-	}
-
 	// Job 13: a picture loaded, turned, zoomed, painted on and saved.
 	[Fact]
 	public void BitmapExEditsAndSavesAPicture()
 	{
-		string dir = TempDir();
+		string dir = RunningProgram.TempDir();
 		using (Bitmap src = Solid(4, 2, Color.Red)) src.Save(Path.Combine(dir, "in.png"), ImageFormat.Png);
 		BitmapEx be = new BitmapEx(Path.Combine(dir, "in.png"));
 		be.RotateRight();
@@ -56,7 +49,7 @@ public class LibraryTests
 	[Fact]
 	public void SaveImageTakesABackslashPathIntoItsFolder()
 	{
-		string dir = TempDir();
+		string dir = RunningProgram.TempDir();
 		Directory.CreateDirectory(Path.Combine(dir, "sub"));
 		new BitmapEx(Solid(2, 2, Color.Red)).SaveImage(dir + "\\sub\\shot.png", "P");
 		Assert.True(File.Exists(Path.Combine(dir, "sub", "shot.png")));
@@ -65,7 +58,7 @@ public class LibraryTests
 	[Fact]
 	public void SaveImageWritesEachOfTheFourFormats()
 	{
-		string dir = TempDir();
+		string dir = RunningProgram.TempDir();
 		BitmapEx be = new BitmapEx(Solid(8, 6, Color.Red));
 		foreach (var pair in new[] { Tuple.Create("b", ImageFormat.Bmp), Tuple.Create("G", ImageFormat.Gif), Tuple.Create("p", ImageFormat.Png), Tuple.Create("J", ImageFormat.Jpeg), Tuple.Create("x", ImageFormat.Jpeg) })
 		{
@@ -260,7 +253,7 @@ public class LibraryTests
 		back.LockBits();
 		Assert.Equal(40, back.GetLockedPixel(5, 0), 3);
 		back.UnlockBits();
-		string file = Path.Combine(TempDir(), "a.png");
+		string file = Path.Combine(RunningProgram.TempDir(), "a.png");
 		alpha.SaveAlpha(file);
 		using (Bitmap saved = new Bitmap(file)) Assert.Equal(ImageFormat.Png.Guid, saved.RawFormat.Guid);
 	}
@@ -373,7 +366,7 @@ public class LibraryTests
 		Assert.Equal(new Size(16, 16), extracted.Size);
 		using (Bitmap bmp = extracted.ToBitmap()) Assert.Equal(Red, bmp.GetPixel(8, 8).ToArgb());
 		Assert.NotNull(icon.GetIcon0(IconFile, false));
-		string png = Path.Combine(TempDir(), "not-an-icon.png");
+		string png = Path.Combine(RunningProgram.TempDir(), "not-an-icon.png");
 		Solid(2, 2, Color.Red).Save(png, ImageFormat.Png);
 		Assert.Null(icon.GetIcon0(png, true));
 		Assert.Null(icon.GetIcon0(png + ".missing", true));

@@ -140,15 +140,33 @@ sealed class RunningProgram : IDisposable
 	}
 
 	/// <summary>
+	/// Waits for the next message box.
+	/// </summary>
+	public static Form Box(int seconds = 20)
+	{
+		return WaitFor(() => Forms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.InvokeRequired), seconds);
+	}
+
+	/// <summary>
 	/// Waits for the next message box, returns its caption and text, and answers it.
 	/// </summary>
 	public static string Answer(DialogResult answer)
 	{
-		Form box = WaitFor(() => Forms().FirstOrDefault(f => f.GetType().Name == "MessageBoxForm" && f.Visible && f.InvokeRequired));
+		Form box = Box();
 		string text = box.Text + ": " + box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(box);
 		box.Invoke((Action)(() => box.DialogResult = answer));
 		WaitFor(() => Forms().Contains(box) ? null : box);
 		return text;
+	}
+
+	/// <summary>
+	/// A new, empty folder.
+	/// </summary>
+	public static string TempDir()
+	{
+		string dir = Path.Combine(Path.GetTempPath(), "sgtest-" + Guid.NewGuid().ToString("N"));
+		Directory.CreateDirectory(dir);
+		return dir;
 	}
 
 	static string openedLog;
@@ -161,8 +179,7 @@ sealed class RunningProgram : IDisposable
 	{
 		if (openedLog == null)
 		{
-			string dir = Path.Combine(Path.GetTempPath(), "opener-" + Guid.NewGuid().ToString("N"));
-			Directory.CreateDirectory(dir);
+			string dir = TempDir();
 			openedLog = Path.Combine(dir, "opened.log");
 			File.WriteAllText(Path.Combine(dir, "xdg-open"), "#!/bin/sh\necho \"$1\" >> " + openedLog + "\n");
 			System.Diagnostics.Process.Start("chmod", "+x " + Path.Combine(dir, "xdg-open")).WaitForExit();
