@@ -121,6 +121,9 @@ public class LibraryTests
 		be = new BitmapEx(Solid(1, 1, Color.Black));
 		using (Bitmap src = Solid(1, 1, Color.White)) be.AlphaBlend(src, new Rectangle(0, 0, 1, 1), 250, 0, 0, false, 0);
 		Assert.Equal(White, be.Value.GetPixel(0, 0).ToArgb());
+		be = new BitmapEx(Solid(1, 1, Color.Black));
+		using (Bitmap src = Solid(1, 1, Color.White)) be.AlphaBlend(src, new Rectangle(0, 0, 1, 1), 100, 0, 0, false, 0);
+		Assert.Equal(White, be.Value.GetPixel(0, 0).ToArgb());
 	}
 
 	[Fact]
@@ -238,9 +241,11 @@ public class LibraryTests
 		Assert.False(alpha.LockBits());
 		alpha.SetLockedPixel(5, 0, 40);
 		alpha.SetLockedPixel(6, 0, 50);
+		alpha.SetLockedPixel(7, 0, 100);
 		Assert.Equal(40, alpha.GetLockedPixel(5, 0), 3);
-		// The byte is cut, not rounded: 50 percent is 127.5, stored as 127.
+		// The byte is rounded: 50 percent is just under 127.5, stored as 127; 100 percent is 255.
 		Assert.Equal(127 / 2.55, alpha.GetLockedPixel(6, 0), 3);
+		Assert.Equal(100, alpha.GetLockedPixel(7, 0), 3);
 		Assert.True(alpha.UnlockBits());
 		// Image column 5 is the third byte (red) of packed pixel 1; column 6 the first (blue) of pixel 2.
 		Assert.Equal(102, alpha.Value.GetPixel(1, 0).R);
@@ -370,6 +375,9 @@ public class LibraryTests
 		Solid(2, 2, Color.Red).Save(png, ImageFormat.Png);
 		Assert.Null(icon.GetIcon0(png, true));
 		Assert.Null(icon.GetIcon0(png + ".missing", true));
+		// An icon file that another reader holds open is still read.
+		using (new FileStream(IconFile, FileMode.Open, FileAccess.Read, FileShare.Read)) icon.Create(IconFile);
+		Assert.Equal(16, icon.Width);
 	}
 
 	// Job 18.

@@ -450,12 +450,12 @@ namespace ImageLibEx
 
 		public unsafe void SetLockedPixel(int imagex, int imagey, double percent)
 		{
-			// percent is expected in the range 0 to 100, and the cast truncates. For example, 50
-			// gives 127.5, which is stored as 127.
+			// percent is expected in the range 0 to 100 and is rounded to the nearest byte. For
+			// example, 100 gives 255 and 50 gives 127.
 			byte*
 				pc = aptr + imagey * stride + imagex;
 
-			*pc = (byte)(percent * 2.55);
+			*pc = (byte)Math.Round(percent * 2.55);
 		}
 
 		/// <summary>

@@ -68,11 +68,11 @@ namespace ImageLibEx
 
 		/// <summary>
 		/// Blends a fixed opacity over the whole source rectangle. percent runs from 0 to 100 and
-		/// is scaled to 0..255. For example, 50% gives alpha 127, so dest 0 with src 255 becomes
-		/// 127.
+		/// is scaled to 0..255 and rounded. For example, 50% gives alpha 127, so dest 0 with src 255
+		/// becomes 127, and 100% gives 255.
 		/// </summary>
 		public unsafe void AlphaBlend(Bitmap src, Rectangle srcrect, double percent, int destleft, int desttop, bool transparent, int transcolor) {
-			byte alpha = (byte)Math.Max(0, Math.Min((percent * 2.55), 255));
+			byte alpha = (byte)Math.Round(Math.Max(0, Math.Min((percent * 2.55), 255)));
 			BitmapData bmpdata = bmp.LockBits(new Rectangle(0, 0, bmp.Width, bmp.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 			BitmapData srcdata = src.LockBits(new Rectangle(0, 0, src.Width, src.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 			byte* bmptr = (byte*)bmpdata.Scan0;

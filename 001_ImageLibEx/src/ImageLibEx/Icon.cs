@@ -73,9 +73,10 @@ namespace ImageLibEx
 			}
 
 			//create an icon from the file directly
-			System.IO.FileStream fs = new System.IO.FileStream(FileName, System.IO.FileMode.Open);
-			icon = new System.Drawing.Icon(fs);
-			fs.Close();
+			using (System.IO.FileStream fs = new System.IO.FileStream(FileName, System.IO.FileMode.Open, System.IO.FileAccess.Read))
+			{
+				icon = new System.Drawing.Icon(fs);
+			}
 		}
 
 		/// <summary>

@@ -71,6 +71,7 @@ namespace ImageLibEx
 			g.DrawImage(bmpstart, r1, r2, GraphicsUnit.Pixel);
 
 			//graphics object for bitmap 2
+			g.Dispose();
 			g = Graphics.FromImage(bmp2);
 			g.Clear(Color.FromArgb(col));
 			r2 = new Rectangle(0, 0, bmpend.Width, bmpend.Height);
@@ -93,6 +94,7 @@ namespace ImageLibEx
 			// be used until the next NewTransition.
 			bmpdata2 = bmp2.LockBits(new Rectangle(0, 0, bmp2.Width, bmp2.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 			//graphics object for the destination bitmap
+			g.Dispose();
 			g = Graphics.FromImage(bmp3);
 		}
 
