@@ -158,6 +158,8 @@ namespace ImageLibEx
 		public void Create2(int imagewidth, int imageheight)
 		{
 			//32 bits
+			if (alpha != null)
+				alpha.Dispose();
 			alpha = new Bitmap(imagewidth / 3 + 1, imageheight);
 		}
 
@@ -177,8 +179,11 @@ namespace ImageLibEx
 		public void Create3(System.Drawing.Image alphaimage)
 		{
 			// new Bitmap copies alphaimage, so the caller keeps ownership of alphaimage. Any
-			// bitmap already held is replaced without being disposed.
+			// bitmap already held is disposed once the copy is made.
+			Bitmap old = alpha;
 			alpha = new Bitmap(alphaimage);
+			if (old != null)
+				old.Dispose();
 		}
 
 		/// <summary>
@@ -192,6 +197,7 @@ namespace ImageLibEx
 
 		public void Release()
 		{
+			UnlockBits();
 			if (alpha != null)
 				alpha.Dispose();
 			alpha = null;
@@ -264,6 +270,7 @@ namespace ImageLibEx
 			rs = new Rectangle(0, 0, bb.Width, bb.Height);
 			rd = new Rectangle(0, 0, imagewidth, imageheight);
 			g.DrawImage(bb, rd, rs, GraphicsUnit.Pixel);
+			g.Dispose();
 
 			bb.Dispose();
 			alpha.Dispose();
