@@ -118,12 +118,12 @@ public class LibraryTests
 		}
 		Assert.Equal(127, be.Value.GetPixel(0, 0).R);
 		Assert.Equal(Black, be.Value.GetPixel(1, 0).ToArgb());
-		be = new BitmapEx(Solid(1, 1, Color.Black));
-		using (Bitmap src = Solid(1, 1, Color.White)) be.AlphaBlend(src, new Rectangle(0, 0, 1, 1), 250, 0, 0, false, 0);
-		Assert.Equal(White, be.Value.GetPixel(0, 0).ToArgb());
-		be = new BitmapEx(Solid(1, 1, Color.Black));
-		using (Bitmap src = Solid(1, 1, Color.White)) be.AlphaBlend(src, new Rectangle(0, 0, 1, 1), 100, 0, 0, false, 0);
-		Assert.Equal(White, be.Value.GetPixel(0, 0).ToArgb());
+		foreach (double percent in new[] { 250.0, 100.0 })
+		{
+			be = new BitmapEx(Solid(1, 1, Color.Black));
+			using (Bitmap src = Solid(1, 1, Color.White)) be.AlphaBlend(src, new Rectangle(0, 0, 1, 1), percent, 0, 0, false, 0);
+			Assert.Equal(White, be.Value.GetPixel(0, 0).ToArgb());
+		}
 	}
 
 	[Fact]
