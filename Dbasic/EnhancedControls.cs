@@ -62,7 +62,7 @@ namespace Dbasic.EnhancedControls
 		/// <summary>
 		/// The name of each object that the program created, keyed by the object.
 		/// </summary>
-		public Hashtable htShemotAzamim = new Hashtable();
+		public Hashtable htObjectNames = new Hashtable();
 		private b4p program;
 
 		public CEnhancedObject(b4p program)

@@ -104,8 +104,8 @@ return false;
 public void CloseProgram() {
 quitFlag = true;
 shownForm = null;
-if (CEnhancedObject.htShemotAzamim != null) {
-CEnhancedObject.htShemotAzamim.Clear();
+if (CEnhancedObject.htObjectNames != null) {
+CEnhancedObject.htObjectNames.Clear();
 }
 foreach (DictionaryEntry stream in htStreams) {
 ((IStream)stream.Value).Close();
@@ -171,10 +171,10 @@ MessageBox.Show("Error loading program.\n" + _ex.Message, "Basic4ppc", MessageBo
 /// settings exist yet.
 /// </summary>
 private string _globals () {
-var__main_chars = new string[0];
+var__main_badchars = new string[0];
 var__main_controls = new string[0];
-var__main_chars_2 = new string[0];
-var__main_chars_3 = new string[0];
+var__main_badpathchars = new string[0];
+var__main_badnamechars = new string[0];
 // The default save folder is a "Screenshots" folder under the program folder.
 var__main_path2save = b4pdir + "\\Screenshots";
 var__main_ascrname = "";
@@ -266,10 +266,10 @@ private string var__main_selendx = "";
 private string var__main_selendy = "";
 private string var__main_draw = "";
 private string var__main_area = "";
-private string[] var__main_chars;
+private string[] var__main_badchars;
 private string[] var__main_controls;
-private string[] var__main_chars_2;
-private string[] var__main_chars_3;
+private string[] var__main_badpathchars;
+private string[] var__main_badnamechars;
 private string var__main_fw = "";
 private string var__main_fh = "";
 private int err_main_savescreenshot;
@@ -286,28 +286,28 @@ public delegate string del3(string a, string b, string c);
 /// selection is drawn over it.
 /// </summary>
 private string __main_app_start () {
-string var__main_spath;
-string var__main_s_ctlname;
+string var__main_skinfolder;
+string var__main_s_skinfile;
 string var__main_color;
-string var__main_sr1r;
-string var__main_sg1g;
-string var__main_sb1b;
+string var__main_red;
+string var__main_green;
+string var__main_blue;
 try  {
 // Every helper object follows the same pattern. Any older instance is removed from the name map,
-// then the new one is stored in htControls and given a name in htShemotAzamim, so the two tables
+// then the new one is stored in htControls and given a name in htObjectNames, so the two tables
 // stay in step.
 if(htControls["__main_dzhw"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_dzhw"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_dzhw"]);
 }
 __main_dzhw = new dzHW.dzHW();
 htControls["__main_dzhw"] = __main_dzhw;
-CEnhancedObject.htShemotAzamim[__main_dzhw] = "__main_dzhw";
+CEnhancedObject.htObjectNames[__main_dzhw] = "__main_dzhw";
 if(htControls["__main_flib"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_flib"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_flib"]);
 }
 __main_flib = new FormLib.FormLib((Form)CEnhancedObject.GetControlStringOrRef("main","fmScreen"), this);
 htControls["__main_flib"] = __main_flib;
-CEnhancedObject.htShemotAzamim[__main_flib] = "__main_flib";
+CEnhancedObject.htObjectNames[__main_flib] = "__main_flib";
 // FullScreen must run before the size is measured, because the form has to cover the same area
 // that is captured.
 __main_flib.FullScreen(Boolean.Parse("true".ToLower(cul)));
@@ -315,11 +315,11 @@ __main_flib.FullScreen(Boolean.Parse("true".ToLower(cul)));
 // is reduced by 52 scaled pixels; with scaleY 1 a 768-pixel screen gives 716.
 if ( cPPC.ToLower(cul) == "true" ) {
 if(htControls["__main_dinfo"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_dinfo"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_dinfo"]);
 }
 __main_dinfo = new bDeviceInfo.Class_bDeviceInfo();
 htControls["__main_dinfo"] = __main_dinfo;
-CEnhancedObject.htShemotAzamim[__main_dinfo] = "__main_dinfo";
+CEnhancedObject.htObjectNames[__main_dinfo] = "__main_dinfo";
 var__main_fw = __main_dinfo.GetDisplayWidth().ToString(cul);
 var__main_fh = __main_dinfo.GetDisplayHeight().ToString(cul);
 } else {
@@ -328,35 +328,35 @@ var__main_fh = ((Screen.PrimaryScreen.Bounds.Height - (52 * scaleY))   /1).ToStr
 }
 // Skinning is optional. If a "Skin" folder exists next to the program, its images replace the
 // button faces; otherwise the buttons drop transparency and draw plain text.
-var__main_spath = "Skin"; // String
+var__main_skinfolder = "Skin"; // String
 // This default text color is used when no FontColor.txt is found.
 var__main_color = "-16777216";
-if(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_spath)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-var__main_s_ctlname = var__main_spath+"\\caption.png"; // String
-if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_ctlname)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-__main_btcaption.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
+if(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_skinfolder)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+var__main_s_skinfile = var__main_skinfolder+"\\caption.png"; // String
+if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+__main_btcaption.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 }
-var__main_s_ctlname = var__main_spath+"\\button.png"; // String
-if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_ctlname)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-__main_btoptionsmonitor.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
-__main_btselarea.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
-__main_btfs.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
-__main_btmultifs.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
-__main_btexit.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
-__main_btok.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
-__main_btcancel.MyBitmap = Other.GetBitmapFromString(var__main_s_ctlname);
+var__main_s_skinfile = var__main_skinfolder+"\\button.png"; // String
+if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+__main_btoptionsmonitor.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
+__main_btselarea.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
+__main_btfs.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
+__main_btmultifs.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
+__main_btexit.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
+__main_btok.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
+__main_btcancel.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 }
-var__main_s_ctlname = var__main_spath+"\\FontColor.txt"; // String
-if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_ctlname)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+var__main_s_skinfile = var__main_skinfolder+"\\FontColor.txt"; // String
+if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
 // FontColor.txt holds the red, green and blue values on three lines. A missing line becomes
 // "@eof@", which makes Double.Parse throw and ends in ShowError. An empty line counts as 0.
-htStreams.Add("_main_c1", new CStreamReader(System.IO.Path.Combine(b4pdir, var__main_s_ctlname), Encoding.ASCII));
+htStreams.Add("_main_c1", new CStreamReader(System.IO.Path.Combine(b4pdir, var__main_s_skinfile), Encoding.ASCII));
 String dc0 = ((StreamReader)htStreams["_main_c1"]).ReadLine();
-var__main_sr1r = dc0 == null ? "@eof@" : dc0;
+var__main_red = dc0 == null ? "@eof@" : dc0;
 String dc1 = ((StreamReader)htStreams["_main_c1"]).ReadLine();
-var__main_sg1g = dc1 == null ? "@eof@" : dc1;
+var__main_green = dc1 == null ? "@eof@" : dc1;
 String dc2 = ((StreamReader)htStreams["_main_c1"]).ReadLine();
-var__main_sb1b = dc2 == null ? "@eof@" : dc2;
+var__main_blue = dc2 == null ? "@eof@" : dc2;
 // The reader is closed and removed from htStreams at once, so CloseProgram does not try to close
 // it again.
 if (htStreams.Contains("_main_c1")) {
@@ -366,7 +366,7 @@ GC.Collect();
 }
 // The three parts are turned into one ARGB integer string, so the same parsing path below serves
 // both the default and the file value. Red 255, green 0, blue 0 gives the string for 0xFFFF0000.
-var__main_color = ((Color.FromArgb((int)(var__main_sr1r == "" ? 0 : (double)Double.Parse(var__main_sr1r, cul)), (int)(var__main_sg1g == "" ? 0 : (double)Double.Parse(var__main_sg1g, cul)), (int)(var__main_sb1b == "" ? 0 : (double)Double.Parse(var__main_sb1b, cul)))).ToArgb()).ToString(cul);
+var__main_color = ((Color.FromArgb((int)(var__main_red == "" ? 0 : (double)Double.Parse(var__main_red, cul)), (int)(var__main_green == "" ? 0 : (double)Double.Parse(var__main_green, cul)), (int)(var__main_blue == "" ? 0 : (double)Double.Parse(var__main_blue, cul)))).ToArgb()).ToString(cul);
 }
 __main_btoptionsmonitor.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
 __main_btselarea.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
@@ -398,19 +398,19 @@ __main_btcancel.Refresh();
 // defaults to the registry.
 __main_loadsettings();
 if(htControls["__main_be"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_be"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_be"]);
 }
 // The capture bitmap and rectangle match the measured screen size, so later captures cover the
 // full area until __main_savearea replaces the rectangle.
 __main_be = new ImageLibEx.BitmapEx((int)(var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)), (int)(var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)));
 htControls["__main_be"] = __main_be;
-CEnhancedObject.htShemotAzamim[__main_be] = "__main_be";
+CEnhancedObject.htObjectNames[__main_be] = "__main_be";
 if(htControls["__main_rect"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_rect"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_rect"]);
 }
 __main_rect = new ImageLibEx.RectangleEx(0, 0, (int)(var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)), (int)(var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)));
 htControls["__main_rect"] = __main_rect;
-CEnhancedObject.htShemotAzamim[__main_rect] = "__main_rect";
+CEnhancedObject.htObjectNames[__main_rect] = "__main_rect";
 // DoEvents and the pause let the screen settle before the first capture is taken.
 Application.DoEvents();
 Thread.Sleep(500);
@@ -456,20 +456,20 @@ return "";
 /// whatever the outcome.
 /// </summary>
 private string __main_multiplecapture () {
-string var__main_shwndrphand;
+string var__main_windowhandle;
 string s2;
-string var__main_s_rpath;
+string var__main_s_rootpath;
 string var__main_i;
-string var__main_s_yr_month;
-string var__main_s_yrmnthday_fname;
-string var__main_s_shotno;
-string var__main_s_fname;
+string var__main_s_subfolder;
+string var__main_s_folder;
+string var__main_s_startticks;
+string var__main_s_savedcount;
 string var__main_i2;
 double var__main_endValue;
 double var__main_incValue;
 string var__main_i3;
-double var__main_csavedps;
-double var__main_csavedsd;
+double var__main_lastshot;
+double var__main_shot;
 try  {
 // With both values at zero or empty there is nothing to do. This exit is the only path that leaves
 // the program open.
@@ -478,9 +478,9 @@ return "";
 }
 // The app's own window is found by its title and hidden, so it does not appear in the shots. If
 // the handle is not found the run is aborted and the program closes.
-var__main_shwndrphand = __main_dzhw.GetWindowHandle("null", "ScreenGrabber").ToString(cul);
-if ( (var__main_shwndrphand == "" ? 0 : (double)Double.Parse(var__main_shwndrphand, cul)) > 0  ) {
-__main_dzhw.ShowWindow((int)(var__main_shwndrphand == "" ? 0 : (double)Double.Parse(var__main_shwndrphand, cul)), 0);
+var__main_windowhandle = __main_dzhw.GetWindowHandle("null", "ScreenGrabber").ToString(cul);
+if ( (var__main_windowhandle == "" ? 0 : (double)Double.Parse(var__main_windowhandle, cul)) > 0  ) {
+__main_dzhw.ShowWindow((int)(var__main_windowhandle == "" ? 0 : (double)Double.Parse(var__main_windowhandle, cul)), 0);
 } else {
 s2 = "Упс, ошибочка вышла (HWND_Error)!";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
@@ -495,8 +495,8 @@ return "";
 // capture.
 Application.DoEvents();
 Thread.Sleep(500);
-var__main_s_rpath = __main_createpath(var__main_path2save);
-if ( LCompareEqual(var__main_s_rpath, "") ) {
+var__main_s_rootpath = __main_createpath(var__main_path2save);
+if ( LCompareEqual(var__main_s_rootpath, "") ) {
 s2 = "Упс, ошибочка вышла! (MultiPath Error)";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
 if ( mainForm != null ) {
@@ -509,10 +509,10 @@ return "";
 // Finds the first free subfolder "0001", "0002" and so on under the save path, so each run keeps
 // its shots apart. For example, if "0001" and "0002" exist, the shots go into "0003".
 var__main_i = "1";
-var__main_s_yr_month = var__main_s_rpath+"\\"+__main_addzero_2(var__main_i);
-while (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_yr_month)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+var__main_s_subfolder = var__main_s_rootpath+"\\"+__main_addzero_2(var__main_i);
+while (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_subfolder)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
 var__main_i = ((var__main_i == "" ? 0 : (double)Double.Parse(var__main_i, cul)) + 1).ToString(cul);
-var__main_s_yr_month = var__main_s_rpath+"\\"+__main_addzero_2(var__main_i);
+var__main_s_subfolder = var__main_s_rootpath+"\\"+__main_addzero_2(var__main_i);
 Application.DoEvents();
 }
 // An empty count also lands here, because LCompareEqual treats "" as "0".
@@ -520,16 +520,16 @@ if ( LCompareEqual(var__main_shotscount, "0") ) {
 if ( (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul)) > 0  ) {
 // The start time is kept as a tick string; there are 10,000,000 ticks per second, hence the
 // division by 1e+007. With delay 5 the loop runs for just over 5 seconds.
-var__main_s_shotno = System.DateTime.Now.Ticks.ToString(cul);
+var__main_s_startticks = System.DateTime.Now.Ticks.ToString(cul);
 // Counts only the saved shots. It is reported at the end because the number of shots in this mode
 // depends on capture speed.
-var__main_s_fname = "0";
-while ((System.DateTime.Now.Ticks - (var__main_s_shotno == "" ? 0 : (double)Double.Parse(var__main_s_shotno, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul))) {
+var__main_s_savedcount = "0";
+while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : (double)Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul))) {
 __main_be.ScreenCapture(__main_rect.Value);
 // The folder is built again on every shot so that {Date} is re-expanded, and a missing folder is
 // recreated if it was removed.
-var__main_s_yrmnthday_fname = __main_createpath(var__main_s_yr_month);
-if ( LCompareEqual(var__main_s_yrmnthday_fname, "") ) {
+var__main_s_folder = __main_createpath(var__main_s_subfolder);
+if ( LCompareEqual(var__main_s_folder, "") ) {
 s2 = "Упс, ошибочка вышла! (Path_1 Error)";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
 if ( mainForm != null ) {
@@ -539,8 +539,8 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_yrmnthday_fname).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
-var__main_s_fname = ((var__main_s_fname == "" ? 0 : (double)Double.Parse(var__main_s_fname, cul)) + 1).ToString(cul);
+if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+var__main_s_savedcount = ((var__main_s_savedcount == "" ? 0 : (double)Double.Parse(var__main_s_savedcount, cul)) + 1).ToString(cul);
 } else {
 s2 = "Упс, ошибочка вышла!";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
@@ -556,7 +556,7 @@ Application.DoEvents();
 Thread.Sleep(10);
 }
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
-s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_s_fname+" снимков экрана";
+s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_s_savedcount+" снимков экрана";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
 }
 }
@@ -569,8 +569,8 @@ var__main_incValue = var__main_i2  == "" ? 0 : (double)Double.Parse(var__main_i2
 // The loop runs from 1 to count inclusive, so count 5 takes exactly 5 shots.
 while (var__main_incValue <= var__main_endValue) {
 __main_be.ScreenCapture(__main_rect.Value);
-var__main_s_yrmnthday_fname = __main_createpath(var__main_s_yr_month);
-if ( LCompareEqual(var__main_s_yrmnthday_fname, "") ) {
+var__main_s_folder = __main_createpath(var__main_s_subfolder);
+if ( LCompareEqual(var__main_s_folder, "") ) {
 s2 = "Упс, ошибочка вышла! (Path_2 Error)";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
 if ( mainForm != null ) {
@@ -580,7 +580,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_yrmnthday_fname).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 } else {
 s2 = "Упс, ошибочка вышла!";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
@@ -605,18 +605,18 @@ s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_shotscount+" с
 if ( (var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul)) > 0  ) {
 if ( (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul)) > 0  ) {
 var__main_i3 = "1";
-var__main_csavedps = var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul);
-var__main_csavedsd = var__main_i3  == "" ? 0 : (double)Double.Parse(var__main_i3, cul);
-while (var__main_csavedsd <= var__main_csavedps) {
-var__main_s_shotno = System.DateTime.Now.Ticks.ToString(cul);
+var__main_lastshot = var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul);
+var__main_shot = var__main_i3  == "" ? 0 : (double)Double.Parse(var__main_i3, cul);
+while (var__main_shot <= var__main_lastshot) {
+var__main_s_startticks = System.DateTime.Now.Ticks.ToString(cul);
 // The wait comes before each capture, so the first shot is also taken only after delay seconds.
-while ((System.DateTime.Now.Ticks - (var__main_s_shotno == "" ? 0 : (double)Double.Parse(var__main_s_shotno, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul))) {
+while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : (double)Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul))) {
 Application.DoEvents();
 Thread.Sleep(10);
 }
 __main_be.ScreenCapture(__main_rect.Value);
-var__main_s_yrmnthday_fname = __main_createpath(var__main_s_yr_month);
-if ( LCompareEqual(var__main_s_yrmnthday_fname, "") ) {
+var__main_s_folder = __main_createpath(var__main_s_subfolder);
+if ( LCompareEqual(var__main_s_folder, "") ) {
 s2 = "Упс, ошибочка вышла! (Path_3 Error)";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
 if ( mainForm != null ) {
@@ -626,7 +626,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_yrmnthday_fname).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 // In this mode the sound is played after every shot rather than once at the end.
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 } else {
@@ -639,8 +639,8 @@ CloseProgram();
 }
 return "";
 }
-var__main_csavedsd += 1;
-var__main_i3 = (var__main_csavedsd).ToString(cul);
+var__main_shot += 1;
+var__main_i3 = (var__main_shot).ToString(cul);
 }
 s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_shotscount+" снимков экрана";
 ((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
@@ -664,13 +664,13 @@ return "";
 /// start-up.
 /// </summary>
 private string __main_capturewholescreen () {
-string var__main_s_yrmnthday_fname;
+string var__main_s_folder;
 string s3;
 try  {
 __main_showcontrols("false");
 __main_fmscreen.Refresh();
-var__main_s_yrmnthday_fname = __main_createpath(var__main_path2save);
-if ( LCompareEqual(var__main_s_yrmnthday_fname, "") ) {
+var__main_s_folder = __main_createpath(var__main_path2save);
+if ( LCompareEqual(var__main_s_folder, "") ) {
 s3 = "Упс, ошибочка вышла! (Path_5 Error)";
 ((int)(MessageBox.Show((string)(s3 == "" ? ""  : (string)s3 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
 if ( mainForm != null ) {
@@ -680,7 +680,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_yrmnthday_fname).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 if ( LCompareEqual(var__main_showrequests, "true") ) {
 s3 = "Открыть скриншот?";
@@ -716,20 +716,20 @@ try  {
 __main_showcontrols("false");
 var__main_area = "true";
 if(htControls["__main_pe"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_pe"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_pe"]);
 }
 // The pen color is given as an ARGB integer.
 __main_pe = new ImageLibEx.PenEx(-65536);
 htControls["__main_pe"] = __main_pe;
-CEnhancedObject.htShemotAzamim[__main_pe] = "__main_pe";
+CEnhancedObject.htObjectNames[__main_pe] = "__main_pe";
 if(htControls["__main_de"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_de"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_de"]);
 }
 // The drawer paints straight onto the form's bitmap. Each redraw therefore has to repaint the
 // frozen capture first, or old rectangles would remain.
 __main_de = new ImageLibEx.DrawerEx(__main_fmscreen.MyBitmap);
 htControls["__main_de"] = __main_de;
-CEnhancedObject.htShemotAzamim[__main_de] = "__main_de";
+CEnhancedObject.htObjectNames[__main_de] = "__main_de";
 __main_de.DrawRectangle2(__main_pe.Value, (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (4))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (4))))), (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (2))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (2))))));
 __main_fmscreen.Refresh();
 return "";
@@ -744,7 +744,7 @@ return "";
 /// the capture so they do not appear in the saved image.
 /// </summary>
 private string __main_savearea () {
-string var__main_s_yrmnthday_fname;
+string var__main_s_folder;
 string s4;
 try  {
 __main_btok.Visible = Boolean.Parse("false".ToLower(cul));
@@ -754,19 +754,19 @@ __main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__
 __main_de.DrawRectangle2(__main_pe.Value, 0, 0, 0, 0);
 __main_fmscreen.Refresh();
 if(htControls["__main_rect"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_rect"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_rect"]);
 }
 // The rectangle is given as start point plus width and height, taken as end minus start. Mouse-up
 // only shows OK when the end lies strictly right of and below the start, so both sizes are
 // positive here. For example, start (20,30) and end (120,90) give width 100 and height 60.
 __main_rect = new ImageLibEx.RectangleEx((int)(var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul)), (int)(var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul)), (int)(((var__main_selendx == "" ? 0 : (double)Double.Parse(var__main_selendx, cul)) - (var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul)))), (int)(((var__main_selendy == "" ? 0 : (double)Double.Parse(var__main_selendy, cul)) - (var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul)))));
 htControls["__main_rect"] = __main_rect;
-CEnhancedObject.htShemotAzamim[__main_rect] = "__main_rect";
+CEnhancedObject.htObjectNames[__main_rect] = "__main_rect";
 // This captures the live screen in the chosen area, not the frozen bitmap, so it relies on the
 // form having been repainted clean just before.
 __main_be.ScreenCapture(__main_rect.Value);
-var__main_s_yrmnthday_fname = __main_createpath(var__main_path2save);
-if ( LCompareEqual(var__main_s_yrmnthday_fname, "") ) {
+var__main_s_folder = __main_createpath(var__main_path2save);
+if ( LCompareEqual(var__main_s_folder, "") ) {
 s4 = "Упс, ошибочка вышла! (Path_4 Error)";
 ((int)(MessageBox.Show((string)(s4 == "" ? ""  : (string)s4 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
 if ( mainForm != null ) {
@@ -776,7 +776,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_yrmnthday_fname).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 if ( LCompareEqual(var__main_showrequests, "true") ) {
 s4 = "Открыть скриншот?";
@@ -1020,12 +1020,12 @@ return "";
 /// failure.
 /// </summary>
 private string __main_createpath (string var__main_s_path) {
-string var__main_s_rplysd;
+string var__main_s_date;
 string var__main_rpfs_msg;
 try  {
 if ( var__main_s_path.IndexOf("{Date}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
-var__main_s_rplysd = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
-var__main_s_path = var__main_s_path.Replace("{Date}", var__main_s_rplysd);
+var__main_s_date = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
+var__main_s_path = var__main_s_path.Replace("{Date}", var__main_s_date);
 }
 if (__main_forcedirs(var__main_s_path).ToString().ToLower(cul) == (Boolean.Parse("false")).ToString().ToLower(cul)) {
 var__main_rpfs_msg = "Не удалось создать указанную папку!";
@@ -1043,24 +1043,24 @@ return "";
 /// Saves the bitmap currently held in __main_be into the folder given by var__main_apath and
 /// returns true on success. The file name comes from the configured name pattern, with bad
 /// characters replaced, {Date} and {Time} expanded, and a four-digit counter appended. Any
-/// exception raised after var__main_i4 is set to 1 (zoom or save) does not show the error dialog.
+/// exception raised after errorStep is set to 1 (zoom or save) does not show the error dialog.
 /// It stores the locals, calls this method again, and that second call returns false at once.
 /// </summary>
 bool __main_savescreenshot (string var__main_apath) {
 string var__main_s_filename = "";
-string var__main_s_yplus = "";
-string var__main_s_hms = "";
-string var__main_s_yrplushms = "";
-int var__main_i4 = 0;
+string var__main_s_date = "";
+string var__main_s_time = "";
+string var__main_s_counter = "";
+int errorStep = 0;
 string var__main_s_ofval;
 try  {
 // A value above zero means this call is the retry made from the catch block. The locals are
 // restored from localVars and the flag is reset. A value of 1 makes the method return false, so
 // the caller shows its own message instead of the generic error dialog.
 if (err_main_savescreenshot > 0) {
-var__main_s_yrplushms = (string)localVars[3];
-var__main_s_hms = (string)localVars[2];
-var__main_s_yplus = (string)localVars[1];
+var__main_s_counter = (string)localVars[3];
+var__main_s_time = (string)localVars[2];
+var__main_s_date = (string)localVars[1];
 var__main_s_filename = (string)localVars[0];
 if(err_main_savescreenshot == 1) {
 err_main_savescreenshot = 0;
@@ -1074,30 +1074,30 @@ var__main_s_filename = __main_replacebadsymbols(var__main_s_filename, "_");
 if ( var__main_s_filename.IndexOf("{Date}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
 // Day and month are padded to two digits by __main_addzero and joined with dots, so day 5 becomes
 // "05".
-var__main_s_yplus = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
-var__main_s_filename = var__main_s_filename.Replace("{Date}", var__main_s_yplus);
+var__main_s_date = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
+var__main_s_filename = var__main_s_filename.Replace("{Date}", var__main_s_date);
 }
 if ( var__main_s_filename.IndexOf("{Time}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
 // Dashes separate hours, minutes and seconds here because ':' cannot appear in a file name. A time
 // of 9:07:30 becomes "09-07-30".
-var__main_s_hms = __main_addzero(System.DateTime.Now.Hour.ToString(cul))+"-"+__main_addzero(System.DateTime.Now.Minute.ToString(cul))+"-"+__main_addzero(System.DateTime.Now.Second.ToString(cul));
-var__main_s_filename = var__main_s_filename.Replace("{Time}", var__main_s_hms);
+var__main_s_time = __main_addzero(System.DateTime.Now.Hour.ToString(cul))+"-"+__main_addzero(System.DateTime.Now.Minute.ToString(cul))+"-"+__main_addzero(System.DateTime.Now.Second.ToString(cul));
+var__main_s_filename = var__main_s_filename.Replace("{Time}", var__main_s_time);
 }
 // The counter starts at 1 and is padded to four digits, so the first candidate ends in "_0001".
-var__main_s_yrplushms = "1";
-var__main_ascrname = var__main_apath+"\\"+var__main_s_filename+"_"+__main_addzero_2(var__main_s_yrplushms);
+var__main_s_counter = "1";
+var__main_ascrname = var__main_apath+"\\"+var__main_s_filename+"_"+__main_addzero_2(var__main_s_counter);
 // The loop finds the first unused name for the chosen extension. The body rebuilds the name before
 // it increments the counter, so the first pass checks "_0001" twice and the next pass checks
 // "_0002". Relative paths are resolved against b4pdir; Path.Combine keeps an absolute path
 // unchanged.
 while (System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_ascrname+"."+var__main_imageformat)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-var__main_ascrname = var__main_apath+"\\"+var__main_s_filename+"_"+__main_addzero_2(var__main_s_yrplushms);
-var__main_s_yrplushms = ((var__main_s_yrplushms == "" ? 0 : (double)Double.Parse(var__main_s_yrplushms, cul)) + 1).ToString(cul);
+var__main_ascrname = var__main_apath+"\\"+var__main_s_filename+"_"+__main_addzero_2(var__main_s_counter);
+var__main_s_counter = ((var__main_s_counter == "" ? 0 : (double)Double.Parse(var__main_s_counter, cul)) + 1).ToString(cul);
 Application.DoEvents();
 }
 // From here on a failure goes through the silent retry path in the catch block rather than through
 // ShowError.
-var__main_i4 = 1;
+errorStep = 1;
 // Zoom is skipped only for the exact string "100". An empty zoom value also matches here, because
 // LCompareEqual treats an empty left side as equal to "0"; that case does not apply to "100", so
 // an empty zoom falls through to Zoom(0).
@@ -1120,12 +1120,12 @@ __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "P");
 return Boolean.Parse("true");
 }
 catch(Exception _ex) {
-    // var__main_i4 is still 0 if the failure happened while the name was being built, and that
+    // errorStep is still 0 if the failure happened while the name was being built, and that
     // failure goes to ShowError instead.
-    if ( var__main_i4 > 0 ) {
+    if ( errorStep > 0 ) {
     lastError = _ex;
-    err_main_savescreenshot = var__main_i4;
-    localVars = new object[4] { var__main_s_filename, var__main_s_yplus, var__main_s_hms, var__main_s_yrplushms};
+    err_main_savescreenshot = errorStep;
+    localVars = new object[4] { var__main_s_filename, var__main_s_date, var__main_s_time, var__main_s_counter};
     // The recursive call returns false straight away because err_main_savescreenshot is now 1.
     return __main_savescreenshot(var__main_apath);
     }
@@ -1222,14 +1222,14 @@ string var__main_ctr;
 double var__main_endValue;
 double var__main_incValue;
 try  {
-var__main_chars = new String[] {"\\", "/", ":", "*", "?", "<", ">", "|",  "\"".ToString(cul)};
+var__main_badchars = new String[] {"\\", "/", ":", "*", "?", "<", ">", "|",  "\"".ToString(cul)};
 var__main_ctr = "0";
 // The loop bound must equal the array length, nine, or characters are skipped or the index goes
 // past the end.
 var__main_endValue = (9 - 1);
 var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-var__main_s_filename = var__main_s_filename.Replace(var__main_chars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], var__main_replacetochar);
+var__main_s_filename = var__main_s_filename.Replace(var__main_badchars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], var__main_replacetochar);
 var__main_incValue += 1;
 var__main_ctr = (var__main_incValue).ToString(cul);
 }
@@ -1249,12 +1249,12 @@ string var__main_ctr;
 double var__main_endValue;
 double var__main_incValue;
 try  {
-var__main_chars_2 = new String[] {"/", "*", "?", "<", ">", "|",  "\"".ToString(cul)};
+var__main_badpathchars = new String[] {"/", "*", "?", "<", ">", "|",  "\"".ToString(cul)};
 var__main_ctr = "0";
 var__main_endValue = (7 - 1);
 var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-if (var__main_s_filename.IndexOf(var__main_chars_2[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], 0).ToString(cul) != ((-1).ToString(cul))) {
+if (var__main_s_filename.IndexOf(var__main_badpathchars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], 0).ToString(cul) != ((-1).ToString(cul))) {
 return Boolean.Parse("true");
 }
 var__main_incValue += 1;
@@ -1276,12 +1276,12 @@ string var__main_ctr;
 double var__main_endValue;
 double var__main_incValue;
 try  {
-var__main_chars_3 = new String[] {"*", "?", "<", ">", "|",  "\"".ToString(cul)};
+var__main_badnamechars = new String[] {"*", "?", "<", ">", "|",  "\"".ToString(cul)};
 var__main_ctr = "0";
 var__main_endValue = (6 - 1);
 var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-if (var__main_s_filename.IndexOf(var__main_chars_3[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], 0).ToString(cul) != ((-1).ToString(cul))) {
+if (var__main_s_filename.IndexOf(var__main_badnamechars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], 0).ToString(cul) != ((-1).ToString(cul))) {
 return Boolean.Parse("true");
 }
 var__main_incValue += 1;
@@ -1348,33 +1348,33 @@ return "";
     /// whether the full path exists at the end.
     /// </summary>
     private bool __main_forcedirs (string var__main_spath) {
-string var__main_chk;
-string var__main_cdrslsh;
-string var__main_s2bcrted = "";
-string var__main_icf_path;
+string var__main_remaining;
+string var__main_slashpos;
+string var__main_s_tobecreated = "";
+string var__main_level;
 try  {
 // The trailing backslash makes sure the last level is also found by the separator search.
-var__main_chk = __main_addslash(var__main_spath);
+var__main_remaining = __main_addslash(var__main_spath);
 if (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_spath)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
 return Boolean.Parse("true");
 }
-var__main_cdrslsh = var__main_chk.IndexOf("\\", 0).ToString(cul);
-while (! LCompareEqual(var__main_cdrslsh, (-1).ToString(cul))) {
-var__main_icf_path = Other.SubString(var__main_chk, 0, (int)((var__main_cdrslsh == "" ? 0 : (double)Double.Parse(var__main_cdrslsh, cul)) + 1));
-// var__main_s2bcrted grows by one level on each pass, so every parent is present before its child
+var__main_slashpos = var__main_remaining.IndexOf("\\", 0).ToString(cul);
+while (! LCompareEqual(var__main_slashpos, (-1).ToString(cul))) {
+var__main_level = Other.SubString(var__main_remaining, 0, (int)((var__main_slashpos == "" ? 0 : (double)Double.Parse(var__main_slashpos, cul)) + 1));
+// var__main_s_tobecreated grows by one level on each pass, so every parent is present before its child
 // is created.
-var__main_s2bcrted += var__main_icf_path;
-var__main_chk = var__main_chk.Remove(0, (int)((var__main_cdrslsh == "" ? 0 : (double)Double.Parse(var__main_cdrslsh, cul)) + 1));
-if (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s2bcrted)).ToString(cul).ToLower(cul) == (Boolean.Parse("false")).ToString().ToLower(cul)) {
-System.IO.Directory.CreateDirectory(System.IO.Path.Combine(b4pdir, var__main_s2bcrted));
+var__main_s_tobecreated += var__main_level;
+var__main_remaining = var__main_remaining.Remove(0, (int)((var__main_slashpos == "" ? 0 : (double)Double.Parse(var__main_slashpos, cul)) + 1));
+if (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated)).ToString(cul).ToLower(cul) == (Boolean.Parse("false")).ToString().ToLower(cul)) {
+System.IO.Directory.CreateDirectory(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated));
 }
-var__main_cdrslsh = var__main_chk.IndexOf("\\", 0).ToString(cul);
+var__main_slashpos = var__main_remaining.IndexOf("\\", 0).ToString(cul);
 Application.DoEvents();
 Thread.Sleep(10);
 }
 // If the path holds no backslash at all, this checks an empty relative path, which resolves to
 // b4pdir itself.
-return Boolean.Parse(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s2bcrted)).ToString(cul).ToLower(cul));
+return Boolean.Parse(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated)).ToString(cul).ToLower(cul));
 }
 catch(Exception _ex) {
 if ( ShowError(_ex, "_main_forcedirs")) return false;
@@ -1439,7 +1439,7 @@ return "";
 /// </summary>
 private string __main_loadsettings () {
 string var__main_path = "";
-int var__main_i6 = 0;
+int errorStep = 0;
 try  {
 if (err_main_loadsettings > 0) {
 var__main_path = (string)localVars[0];
@@ -1453,15 +1453,15 @@ return "";
 }
 }
 if(htControls["__main_reg"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_reg"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_reg"]);
 }
 __main_reg = new Registry.Registry();
 htControls["__main_reg"] = __main_reg;
-CEnhancedObject.htShemotAzamim[__main_reg] = "__main_reg";
+CEnhancedObject.htObjectNames[__main_reg] = "__main_reg";
 __main_reg.RootKey(2147483649);
 var__main_path = "Software\\ScreenGrabber";
 // From here on exceptions go to the save-defaults retry instead of ShowError.
-var__main_i6 = 1;
+errorStep = 1;
 var__main_imageformat = Other.GetStringFromObject(__main_reg.GetValue(var__main_path, "Format"));
 var__main_zoom = Other.GetStringFromObject(__main_reg.GetValue(var__main_path, "Zoom"));
 var__main_shotscount = Other.GetStringFromObject(__main_reg.GetValue(var__main_path, "ShotsCount"));
@@ -1487,9 +1487,9 @@ __main_updateoptionsmonitor();
 return "";
 }
 catch(Exception _ex) {
-    if ( var__main_i6 > 0 ) {
+    if ( errorStep > 0 ) {
     lastError = _ex;
-    err_main_loadsettings = var__main_i6;
+    err_main_loadsettings = errorStep;
     localVars = new object[1] { var__main_path};
     return __main_loadsettings();
     }
@@ -1503,7 +1503,7 @@ return "";
 /// </summary>
 private string __main_savesettings () {
 string var__main_path = "";
-int var__main_i7 = 0;
+int errorStep = 0;
 try  {
 if (err_main_savesettings > 0) {
 var__main_path = (string)localVars[0];
@@ -1515,7 +1515,7 @@ return "";
 // This must match the root used in __main_loadsettings, so both read and write the same key.
 __main_reg.RootKey(2147483649);
 var__main_path = "Software\\ScreenGrabber";
-var__main_i7 = 1;
+errorStep = 1;
 __main_reg.CreateSubKey("", var__main_path);
 __main_reg.SetStringValue(var__main_path, "Format", var__main_imageformat);
 __main_reg.SetStringValue(var__main_path, "Zoom", var__main_zoom);
@@ -1538,9 +1538,9 @@ __main_reg.SetStringValue(var__main_path, "ShowRequests", "1");
 return "";
 }
 catch(Exception _ex) {
-    if ( var__main_i7 > 0 ) {
+    if ( errorStep > 0 ) {
     lastError = _ex;
-    err_main_savesettings = var__main_i7;
+    err_main_savesettings = errorStep;
     localVars = new object[1] { var__main_path};
     return __main_savesettings();
     }
@@ -1698,25 +1698,25 @@ return "";
 /// already contains the pattern, nothing happens, so each pattern appears at most once.
 /// </summary>
 private string __main_setpattern (string var__main_pattern) {
-string var__main_setpn_tbref;
-string var__main_sdata;
+string var__main_textbox;
+string var__main_caret;
 try  {
 // The target box is chosen by the last focus event, because pressing the pattern button takes
 // focus away from the box.
 if ( var__main_tb_fname_selected.ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
-var__main_setpn_tbref = "tbName";
+var__main_textbox = "tbName";
 } else {
-var__main_setpn_tbref = "tbPath";
+var__main_textbox = "tbPath";
 }
-if ( ((IText)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).Text.IndexOf(var__main_pattern, 0) > -1 ) {
+if ( ((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text.IndexOf(var__main_pattern, 0) > -1 ) {
 return "";
 }
 // The caret is read before the text is replaced, because setting Text resets the selection.
-var__main_sdata = (((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).SelectionStart).ToString(cul);
-((IText)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).Text = (((IText)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).Text).Insert((int)(var__main_sdata == "" ? 0 : (double)Double.Parse(var__main_sdata, cul)), var__main_pattern);
-((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).SelectionStart = (int)(var__main_sdata == "" ? 0 : (double)Double.Parse(var__main_sdata, cul));
-((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).SelectionLength = (int)var__main_pattern.Length;
-((Control)htControls["_"+Other.FixRuntimeControlName(var__main_setpn_tbref, "main").ToLower(cul)]).Focus();
+var__main_caret = (((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionStart).ToString(cul);
+((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text = (((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text).Insert((int)(var__main_caret == "" ? 0 : (double)Double.Parse(var__main_caret, cul)), var__main_pattern);
+((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionStart = (int)(var__main_caret == "" ? 0 : (double)Double.Parse(var__main_caret, cul));
+((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionLength = (int)var__main_pattern.Length;
+((Control)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Focus();
 return "";
 }
 catch(Exception _ex) {
@@ -1751,11 +1751,11 @@ return "";
 private string __main_btpathchoose_click () {
 try  {
 if(htControls["__main_folderdialog"] != null) {
-CEnhancedObject.htShemotAzamim.Remove(htControls["__main_folderdialog"]);
+CEnhancedObject.htObjectNames.Remove(htControls["__main_folderdialog"]);
 }
 __main_folderdialog = new fgControls.fgControls.fgDirChooser();
 htControls["__main_folderdialog"] = __main_folderdialog;
-CEnhancedObject.htShemotAzamim[__main_folderdialog] = "__main_folderdialog";
+CEnhancedObject.htObjectNames[__main_folderdialog] = "__main_folderdialog";
 __main_folderdialog.DialogTitel = "Выбор папки"; // String
 __main_folderdialog.mnuCanceltext = "Отмена"; // String
 __main_folderdialog.mnuOKtext = "Принять"; // String
