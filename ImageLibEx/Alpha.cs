@@ -223,16 +223,16 @@ namespace ImageLibEx
 			int jump;
 
 			// pack alpha Bitmap to 24bpp
-			BitmapData dd = alpha.LockBits(new Rectangle(0, 0, alpha.Width, alpha.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-			byte* pptr = (byte*)dd.Scan0;
-			int pjump = dd.Stride;
+			BitmapData alphadata = alpha.LockBits(new Rectangle(0, 0, alpha.Width, alpha.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+			byte* pptr = (byte*)alphadata.Scan0;
+			int pjump = alphadata.Stride;
 
 			// The unpacked bitmap has one pixel per stored byte, three per packed pixel.
-			Bitmap bb = new Bitmap(alpha.Width * 3, alpha.Height);
-			BitmapData da = bb.LockBits(new Rectangle(0, 0, bb.Width, bb.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+			Bitmap grey = new Bitmap(alpha.Width * 3, alpha.Height);
+			BitmapData greydata = grey.LockBits(new Rectangle(0, 0, grey.Width, grey.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
-			op = (byte*)da.Scan0;
-			jump = da.Stride;
+			op = (byte*)greydata.Scan0;
+			jump = greydata.Stride;
 			for (int y = 0; y < alpha.Height; y++)
 			{
 				b = op + y * jump;
@@ -258,52 +258,52 @@ namespace ImageLibEx
 				}
 			}
 
-			bb.UnlockBits(da);
-			alpha.UnlockBits(dd);
+			grey.UnlockBits(greydata);
+			alpha.UnlockBits(alphadata);
 
 			//stretch to fit
 
-			Bitmap mm = new Bitmap(imagewidth, imageheight);
+			Bitmap stretched = new Bitmap(imagewidth, imageheight);
 			// This stretches the grey picture to the target image size.
-			Graphics g = Graphics.FromImage(mm);
+			Graphics g = Graphics.FromImage(stretched);
 			Rectangle rs, rd;
-			rs = new Rectangle(0, 0, bb.Width, bb.Height);
+			rs = new Rectangle(0, 0, grey.Width, grey.Height);
 			rd = new Rectangle(0, 0, imagewidth, imageheight);
-			g.DrawImage(bb, rd, rs, GraphicsUnit.Pixel);
+			g.DrawImage(grey, rd, rs, GraphicsUnit.Pixel);
 			g.Dispose();
 
-			bb.Dispose();
+			grey.Dispose();
 			alpha.Dispose();
 			// The stretched result is repacked at three image columns per pixel, for example width
 			// 100 into 34 pixels.
-			alpha = new Bitmap(mm.Width / 3 + 1, mm.Height);
+			alpha = new Bitmap(stretched.Width / 3 + 1, stretched.Height);
 
-			dd = alpha.LockBits(new Rectangle(0, 0, alpha.Width, alpha.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
-			pptr = (byte*)dd.Scan0;
-			pjump = dd.Stride;
+			alphadata = alpha.LockBits(new Rectangle(0, 0, alpha.Width, alpha.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+			pptr = (byte*)alphadata.Scan0;
+			pjump = alphadata.Stride;
 
-			da = mm.LockBits(new Rectangle(0, 0, mm.Width, mm.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
+			greydata = stretched.LockBits(new Rectangle(0, 0, stretched.Width, stretched.Height), ImageLockMode.ReadWrite, PixelFormat.Format24bppRgb);
 
-			op = (byte*)da.Scan0;
+			op = (byte*)greydata.Scan0;
 
-			jump = da.Stride;
+			jump = greydata.Stride;
 			// One channel byte is taken per stretched pixel, since all three channels are grey and
-			// equal. With mm 100 wide, each row writes 100 bytes into the 102-byte packed row.
-			for (int y = 0; y < mm.Height; y++)
+			// equal. With stretched 100 wide, each row writes 100 bytes into the 102-byte packed row.
+			for (int y = 0; y < stretched.Height; y++)
 			{
 				b = op + y * jump;
 				p = (byte*)pptr + y * pjump;
 
-				for (int x = 0; x < mm.Width; x++)
+				for (int x = 0; x < stretched.Width; x++)
 				{
 					*p = *b; b += 3; p++;
 				}
 			}
 
-			mm.UnlockBits(da);
-			alpha.UnlockBits(dd);
+			stretched.UnlockBits(greydata);
+			alpha.UnlockBits(alphadata);
 
-			mm.Dispose();
+			stretched.Dispose();
 		}
 
 		/// <summary>

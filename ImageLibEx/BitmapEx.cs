@@ -442,10 +442,10 @@ namespace ImageLibEx
                 case 270: RotateLeft(); return;
                 case 360: return;
             }
-            double angle = Math.Cos(degrees * (Math.PI / 180.0));
-            double angle_1 = Math.Sin(degrees * (Math.PI / 180.0));
-            double abscos = Math.Abs(angle);
-            double abssin = Math.Abs(angle_1);
+            double cos = Math.Cos(degrees * (Math.PI / 180.0));
+            double sin = Math.Sin(degrees * (Math.PI / 180.0));
+            double abscos = Math.Abs(cos);
+            double abssin = Math.Abs(sin);
             int width = bmp.Width;
             int height = bmp.Height;
             // The new canvas holds the rotated bounds. For example, a 100x50 image at 45 degrees
@@ -466,12 +466,12 @@ namespace ImageLibEx
             // Maps each destination pixel back to a source pixel, so every output pixel is filled
             // once. Points that fall outside the source get the background color.
             for (int y = 0; y < newheight; y++) {
-                int xoffset = (int)(angle_1 * (y - halfnewheight)) + halfwidth;
-                int yoffset = (int)(angle * (y - halfnewheight)) + halfheight;
+                int xoffset = (int)(sin * (y - halfnewheight)) + halfwidth;
+                int yoffset = (int)(cos * (y - halfnewheight)) + halfheight;
                 byte* p2 = tmpscan0 + y * tmpstride;
                 for (int x = 0; x < newwidth; x++) {
-                    int newX = (int)(angle * (x - halfnewwidth)) + xoffset;
-                    int newY = (int)(-angle_1 * (x - halfnewwidth)) + yoffset;
+                    int newX = (int)(cos * (x - halfnewwidth)) + xoffset;
+                    int newY = (int)(-sin * (x - halfnewwidth)) + yoffset;
                     if (newX >= 0 && newX < width && newY >= 0 && newY < height) {
                         byte* p1 = scan0 + newX * 3 + stride * newY;
                         *p2++ = *p1++;
@@ -504,10 +504,10 @@ namespace ImageLibEx
                 case 270: RotateLeft(); return;
                 case 360: return;
             }
-            double angle = Math.Cos(degrees * (Math.PI / 180.0));
-            double angle_1 = Math.Sin(degrees * (Math.PI / 180.0));
-            double abscos = Math.Abs(angle);
-            double abssin = Math.Abs(angle_1);
+            double cos = Math.Cos(degrees * (Math.PI / 180.0));
+            double sin = Math.Sin(degrees * (Math.PI / 180.0));
+            double abscos = Math.Abs(cos);
+            double abssin = Math.Abs(sin);
             int width = bmp.Width;
             int height = bmp.Height;
             int newwidth = (int)(width * abscos + height * abssin);
@@ -524,12 +524,12 @@ namespace ImageLibEx
             byte* tmpscan0 = (byte*)tmpdata.Scan0;
             int tmpstride = tmpdata.Stride;
             for (int y = 0; y < newheight; y++) {
-                double xoffset = (angle_1 * (y - halfnewheight)) + halfwidth;
-                double yoffset = (angle * (y - halfnewheight)) + halfheight;
+                double xoffset = (sin * (y - halfnewheight)) + halfwidth;
+                double yoffset = (cos * (y - halfnewheight)) + halfheight;
                 byte* p2 = tmpscan0 + y * tmpstride;
                 for (int x = 0; x < newwidth; x++) {
-                    double newX = angle * (x - halfnewwidth) + xoffset;
-                    double newY = -angle_1 * (x - halfnewwidth) + yoffset;
+                    double newX = cos * (x - halfnewwidth) + xoffset;
+                    double newY = -sin * (x - halfnewwidth) + yoffset;
                     int iNewX = (int)Math.Floor(newX);
                     int iNewXP1 = iNewX + 1;
                     // The neighbor on the right or below is clamped at the last column or row, so
@@ -552,22 +552,20 @@ namespace ImageLibEx
                     // is range-checked, so points that are slightly negative become background.
                     if (iNewX >= 0 && iNewX < width && iNewY >= 0 && iNewY < height) {
 
-                        byte* NEYptr = scan0 + iNewX * 3 + stride * iNewY;
-                        byte* SEYptr = scan0 + iNewX * 3 + stride * iNewYP1;
-                        // The channels are read in memory order, so the variable named red
-                        // actually holds blue. They are also written back in the same order, so
-                        // the colors stay correct.
-                        double red = *NEYptr++ * nw + *SEYptr++ * sw;
-                        double green = *NEYptr++ * nw + *SEYptr++ * sw;
-                        double blue = *NEYptr++ * nw + *SEYptr++ * sw;
-                        byte* NWYptr = scan0 + iNewXP1 * 3 + stride * iNewY;
-                        byte* SWYptr = scan0 + iNewXP1 * 3 + stride * iNewYP1;
-                        red += *NWYptr++ * ne + *SWYptr++ * se;
-                        green += *NWYptr++ * ne + *SWYptr++ * se;
-                        blue += *NWYptr++ * ne + *SWYptr++ * se;
-                        *p2++ = (byte)red;
-                        *p2++ = (byte)green;
+                        byte* nwptr = scan0 + iNewX * 3 + stride * iNewY;
+                        byte* swptr = scan0 + iNewX * 3 + stride * iNewYP1;
+                        // The channels are read and written in memory order: blue, green, red.
+                        double blue = *nwptr++ * nw + *swptr++ * sw;
+                        double green = *nwptr++ * nw + *swptr++ * sw;
+                        double red = *nwptr++ * nw + *swptr++ * sw;
+                        byte* neptr = scan0 + iNewXP1 * 3 + stride * iNewY;
+                        byte* septr = scan0 + iNewXP1 * 3 + stride * iNewYP1;
+                        blue += *neptr++ * ne + *septr++ * se;
+                        green += *neptr++ * ne + *septr++ * se;
+                        red += *neptr++ * ne + *septr++ * se;
                         *p2++ = (byte)blue;
+                        *p2++ = (byte)green;
+                        *p2++ = (byte)red;
                     } else {
                         *p2++ = cb;
                         *p2++ = cg;
