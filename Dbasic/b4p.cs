@@ -351,12 +351,9 @@ if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).T
 // FontColor.txt holds the red, green and blue values on three lines. A missing line becomes
 // "@eof@", which makes Double.Parse throw and ends in ShowError. An empty line counts as 0.
 htStreams.Add("_main_c1", new CStreamReader(System.IO.Path.Combine(b4pdir, var__main_s_skinfile), Encoding.ASCII));
-String dc0 = ((StreamReader)htStreams["_main_c1"]).ReadLine();
-var__main_red = dc0 == null ? "@eof@" : dc0;
-String dc1 = ((StreamReader)htStreams["_main_c1"]).ReadLine();
-var__main_green = dc1 == null ? "@eof@" : dc1;
-String dc2 = ((StreamReader)htStreams["_main_c1"]).ReadLine();
-var__main_blue = dc2 == null ? "@eof@" : dc2;
+var__main_red = ((StreamReader)htStreams["_main_c1"]).ReadLine() ?? "@eof@";
+var__main_green = ((StreamReader)htStreams["_main_c1"]).ReadLine() ?? "@eof@";
+var__main_blue = ((StreamReader)htStreams["_main_c1"]).ReadLine() ?? "@eof@";
 // The reader is closed and removed from htStreams at once, so CloseProgram does not try to close
 // it again.
 if (htStreams.Contains("_main_c1")) {
@@ -437,10 +434,8 @@ return "";
 }
 }
 private string __main_showinfo () {
-string s1;
 try  {
-s1 = "ScreenGrabber v1.3b"+"\r"+"\n"+"Coding by Dallerio"+"\r"+"\n"+"(c)2010";
-((int)(MessageBox.Show((string)(s1 == "" ? ""  : (string)s1 + ""), "О программе", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("ScreenGrabber v1.3b"+"\r"+"\n"+"Coding by Dallerio"+"\r"+"\n"+"(c)2010", "О программе", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 return "";
 }
 catch(Exception _ex) {
@@ -457,7 +452,6 @@ return "";
 /// </summary>
 private string __main_multiplecapture () {
 string var__main_windowhandle;
-string s2;
 string var__main_s_rootpath;
 string var__main_i;
 string var__main_s_subfolder;
@@ -482,8 +476,7 @@ var__main_windowhandle = __main_dzhw.GetWindowHandle("null", "ScreenGrabber").To
 if ( (var__main_windowhandle == "" ? 0 : (double)Double.Parse(var__main_windowhandle, cul)) > 0  ) {
 __main_dzhw.ShowWindow((int)(var__main_windowhandle == "" ? 0 : (double)Double.Parse(var__main_windowhandle, cul)), 0);
 } else {
-s2 = "Упс, ошибочка вышла (HWND_Error)!";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла (HWND_Error)!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -497,8 +490,7 @@ Application.DoEvents();
 Thread.Sleep(500);
 var__main_s_rootpath = __main_createpath(var__main_path2save);
 if ( LCompareEqual(var__main_s_rootpath, "") ) {
-s2 = "Упс, ошибочка вышла! (MultiPath Error)";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла! (MultiPath Error)", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -530,8 +522,7 @@ __main_be.ScreenCapture(__main_rect.Value);
 // recreated if it was removed.
 var__main_s_folder = __main_createpath(var__main_s_subfolder);
 if ( LCompareEqual(var__main_s_folder, "") ) {
-s2 = "Упс, ошибочка вышла! (Path_1 Error)";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла! (Path_1 Error)", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -542,8 +533,7 @@ return "";
 if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 var__main_s_savedcount = ((var__main_s_savedcount == "" ? 0 : (double)Double.Parse(var__main_s_savedcount, cul)) + 1).ToString(cul);
 } else {
-s2 = "Упс, ошибочка вышла!";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -556,8 +546,7 @@ Application.DoEvents();
 Thread.Sleep(10);
 }
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
-s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_s_savedcount+" снимков экрана";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Выполнено!"+"\r"+"\n"+"Создано "+var__main_s_savedcount+" снимков экрана", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 }
 }
 // Reached only when the delay is exactly "0" or empty, so it cannot overlap the timed branch
@@ -571,8 +560,7 @@ while (var__main_incValue <= var__main_endValue) {
 __main_be.ScreenCapture(__main_rect.Value);
 var__main_s_folder = __main_createpath(var__main_s_subfolder);
 if ( LCompareEqual(var__main_s_folder, "") ) {
-s2 = "Упс, ошибочка вышла! (Path_2 Error)";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла! (Path_2 Error)", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -582,8 +570,7 @@ return "";
 }
 if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 } else {
-s2 = "Упс, ошибочка вышла!";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -597,8 +584,7 @@ var__main_incValue += 1;
 var__main_i2 = (var__main_incValue).ToString(cul);
 }
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
-s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_shotscount+" снимков экрана";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Выполнено!"+"\r"+"\n"+"Создано "+var__main_shotscount+" снимков экрана", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 }
 // This requires both values above zero. The first mode required count 0 and the second required
 // delay 0, so only one of the three blocks ever runs.
@@ -617,8 +603,7 @@ Thread.Sleep(10);
 __main_be.ScreenCapture(__main_rect.Value);
 var__main_s_folder = __main_createpath(var__main_s_subfolder);
 if ( LCompareEqual(var__main_s_folder, "") ) {
-s2 = "Упс, ошибочка вышла! (Path_3 Error)";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла! (Path_3 Error)", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -630,8 +615,7 @@ if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boole
 // In this mode the sound is played after every shot rather than once at the end.
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 } else {
-s2 = "Упс, ошибочка вышла!";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -642,8 +626,7 @@ return "";
 var__main_shot += 1;
 var__main_i3 = (var__main_shot).ToString(cul);
 }
-s2 = "Выполнено!"+"\r"+"\n"+"Создано "+var__main_shotscount+" снимков экрана";
-((int)(MessageBox.Show((string)(s2 == "" ? ""  : (string)s2 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Выполнено!"+"\r"+"\n"+"Создано "+var__main_shotscount+" снимков экрана", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 }
 }
 if ( mainForm != null ) {
@@ -665,14 +648,12 @@ return "";
 /// </summary>
 private string __main_capturewholescreen () {
 string var__main_s_folder;
-string s3;
 try  {
 __main_showcontrols("false");
 __main_fmscreen.Refresh();
 var__main_s_folder = __main_createpath(var__main_path2save);
 if ( LCompareEqual(var__main_s_folder, "") ) {
-s3 = "Упс, ошибочка вышла! (Path_5 Error)";
-((int)(MessageBox.Show((string)(s3 == "" ? ""  : (string)s3 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла! (Path_5 Error)", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -683,17 +664,14 @@ return "";
 if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 if ( LCompareEqual(var__main_showrequests, "true") ) {
-s3 = "Открыть скриншот?";
-// "6" is the numeric value of DialogResult.Yes.
-if (((int)(MessageBox.Show((string)(s3 == "" ? ""  : (string)s3 + ""), "ScreenGrabber", MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul) == ("6".ToString().ToLower(cul))  ) {
+if (MessageBox.Show("Открыть скриншот?", "ScreenGrabber", MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
 // The path is the one that __main_savescreenshot stored in var__main_ascrname, so this must run
 // after a successful save.
 Other.Shell(var__main_ascrname+"."+var__main_imageformat, "");
 }
 }
 } else {
-s3 = "Упс, ошибочка вышла!";
-((int)(MessageBox.Show((string)(s3 == "" ? ""  : (string)s3 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 }
 if ( mainForm != null ) {
 mainForm.Close();
@@ -745,7 +723,6 @@ return "";
 /// </summary>
 private string __main_savearea () {
 string var__main_s_folder;
-string s4;
 try  {
 __main_btok.Visible = Boolean.Parse("false".ToLower(cul));
 __main_btcancel.Visible = Boolean.Parse("false".ToLower(cul));
@@ -767,8 +744,7 @@ CEnhancedObject.htObjectNames[__main_rect] = "__main_rect";
 __main_be.ScreenCapture(__main_rect.Value);
 var__main_s_folder = __main_createpath(var__main_path2save);
 if ( LCompareEqual(var__main_s_folder, "") ) {
-s4 = "Упс, ошибочка вышла! (Path_4 Error)";
-((int)(MessageBox.Show((string)(s4 == "" ? ""  : (string)s4 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла! (Path_4 Error)", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
 mainForm.Close();
 } else {
@@ -779,14 +755,12 @@ return "";
 if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 if ( LCompareEqual(var__main_showrequests, "true") ) {
-s4 = "Открыть скриншот?";
-if (((int)(MessageBox.Show((string)(s4 == "" ? ""  : (string)s4 + ""), "ScreenGrabber", MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul) == ("6".ToString().ToLower(cul))  ) {
+if (MessageBox.Show("Открыть скриншот?", "ScreenGrabber", MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
 Other.Shell(var__main_ascrname+"."+var__main_imageformat, "");
 }
 }
 } else {
-s4 = "Упс, ошибочка вышла!";
-((int)(MessageBox.Show((string)(s4 == "" ? ""  : (string)s4 + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 }
 if ( mainForm != null ) {
 mainForm.Close();
@@ -1021,15 +995,13 @@ return "";
 /// </summary>
 private string __main_createpath (string var__main_s_path) {
 string var__main_s_date;
-string var__main_rpfs_msg;
 try  {
 if ( var__main_s_path.IndexOf("{Date}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
 var__main_s_date = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
 var__main_s_path = var__main_s_path.Replace("{Date}", var__main_s_date);
 }
 if (__main_forcedirs(var__main_s_path).ToString().ToLower(cul) == (Boolean.Parse("false")).ToString().ToLower(cul)) {
-var__main_rpfs_msg = "Не удалось создать указанную папку!";
-((int)(MessageBox.Show((string)(var__main_rpfs_msg == "" ? ""  : (string)var__main_rpfs_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Не удалось создать указанную папку!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 return "";
 }
 return var__main_s_path;
@@ -1052,7 +1024,6 @@ string var__main_s_date = "";
 string var__main_s_time = "";
 string var__main_s_counter = "";
 int errorStep = 0;
-string var__main_s_ofval;
 try  {
 // A value above zero means this call is the retry made from the catch block. The locals are
 // restored from localVars and the flag is reset. A value of 1 makes the method return false, so
@@ -1105,16 +1076,15 @@ if (LCompareEqual(var__main_zoom, "100")) {
 } else {
 __main_be.Zoom((int)(var__main_zoom == "" ? 0 : (double)Double.Parse(var__main_zoom, cul)));
 }
-var__main_s_ofval = var__main_imageformat;
 // Only the four lower-case names offered by the settings combo are written. Any other stored
 // format saves nothing, yet the method still returns true.
-if ( var__main_s_ofval == "gif" ) {
+if ( var__main_imageformat == "gif" ) {
 __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "G");
-} else if ( var__main_s_ofval == "bmp" ) {
+} else if ( var__main_imageformat == "bmp" ) {
 __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "B");
-} else if ( var__main_s_ofval == "jpeg" ) {
+} else if ( var__main_imageformat == "jpeg" ) {
 __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "J");
-} else if ( var__main_s_ofval == "png" ) {
+} else if ( var__main_imageformat == "png" ) {
 __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "P");
 }
 return Boolean.Parse("true");
@@ -1604,48 +1574,40 @@ return "";
 /// 0, their ranges, name characters, empty name, path characters, empty path.
 /// </summary>
 private string __main_fmsettings_close () {
-string var__main_s_sg_msg;
 try  {
 // Count and delay both at 0 would give __main_multiplecapture nothing to do, so that pair is
 // refused.
 if ( ( __main_nudcount.Value ).ToString(cul) == ("0")  ) {
 if ( ( __main_nuddelay.Value ).ToString(cul) == ("0")  ) {
-var__main_s_sg_msg = "Заданные количество снимков и задержка равны 0!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Заданные количество снимков и задержка равны 0!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 return "";
 }
 }
 if ( ( __main_nudcount.Value ) < 0 || ( __main_nudcount.Value ) > 100  ) {
-var__main_s_sg_msg = "Количество должно быть в диапазоне 0-100!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Количество должно быть в диапазоне 0-100!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 return "";
 }
 if ( ( __main_nuddelay.Value ) < 0 || ( __main_nuddelay.Value ) > 300  ) {
-var__main_s_sg_msg = "Задержка должна быть в диапазоне 0-300!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Задержка должна быть в диапазоне 0-300!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 return "";
 }
 if (__main_isbadsymbolsinfilename((__main_tbname.Text)).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-var__main_s_sg_msg = "Имя файла содержит недопустимые символы!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Имя файла содержит недопустимые символы!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbname.Focus();
 return "";
 }
 if (__main_trim((__main_tbname.Text)) == "") {
-var__main_s_sg_msg = "Проверьте поле 'Имя файла'!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Проверьте поле 'Имя файла'!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbname.Focus();
 return "";
 }
 if (__main_isbadsymbolsinpath((__main_tbpath.Text)).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-var__main_s_sg_msg = "Путь содержит недопустимые символы!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Путь содержит недопустимые символы!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbpath.Focus();
 return "";
 }
 if (__main_trim((__main_tbpath.Text)) == "") {
-var__main_s_sg_msg = "Проверьте поле 'Папка'!";
-((int)(MessageBox.Show((string)(var__main_s_sg_msg == "" ? ""  : (string)var__main_s_sg_msg + ""), "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1))).ToString(cul);
+MessageBox.Show("Проверьте поле 'Папка'!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbpath.Focus();
 return "";
 }
