@@ -113,7 +113,7 @@ foreach (DictionaryEntry stream in htStreams) {
 htStreams.Clear();
 foreach (DictionaryEntry entry in htControls) {
 object control = entry.Value;
-if (control is CEnhancedForm && control != (object)mainForm) {
+if (control is CEnhancedForm && control != mainForm) {
 ((CEnhancedForm)control).Close();
 } else if (control is System.Windows.Forms.Timer) {
 ((System.Windows.Forms.Timer)control).Enabled = false;
@@ -310,7 +310,7 @@ htControls["__main_flib"] = __main_flib;
 CEnhancedObject.htObjectNames[__main_flib] = "__main_flib";
 // FullScreen must run before the size is measured, because the form has to cover the same area
 // that is captured.
-__main_flib.FullScreen(Boolean.Parse("true".ToLower(cul)));
+__main_flib.FullScreen(true);
 // On the device the display size comes from bDeviceInfo. On the desktop the primary screen height
 // is reduced by 52 scaled pixels; with scaleY 1 a 768-pixel screen gives 716.
 if ( cPPC.ToLower(cul) == "true" ) {
@@ -323,21 +323,21 @@ CEnhancedObject.htObjectNames[__main_dinfo] = "__main_dinfo";
 var__main_fw = __main_dinfo.GetDisplayWidth().ToString(cul);
 var__main_fh = __main_dinfo.GetDisplayHeight().ToString(cul);
 } else {
-var__main_fw = (Screen.PrimaryScreen.Bounds.Width / 1).ToString(cul);
-var__main_fh = ((Screen.PrimaryScreen.Bounds.Height - (52 * scaleY))   /1).ToString(cul);
+var__main_fw = Screen.PrimaryScreen.Bounds.Width.ToString(cul);
+var__main_fh = (Screen.PrimaryScreen.Bounds.Height - 52 * scaleY).ToString(cul);
 }
 // Skinning is optional. If a "Skin" folder exists next to the program, its images replace the
 // button faces; otherwise the buttons drop transparency and draw plain text.
-var__main_skinfolder = "Skin"; // String
+var__main_skinfolder = "Skin";
 // This default text color is used when no FontColor.txt is found.
 var__main_color = "-16777216";
-if(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_skinfolder)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-var__main_s_skinfile = var__main_skinfolder+"\\caption.png"; // String
-if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+if(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_skinfolder))) {
+var__main_s_skinfile = var__main_skinfolder+"\\caption.png";
+if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile))) {
 __main_btcaption.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 }
-var__main_s_skinfile = var__main_skinfolder+"\\button.png"; // String
-if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+var__main_s_skinfile = var__main_skinfolder+"\\button.png";
+if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile))) {
 __main_btoptionsmonitor.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 __main_btselarea.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 __main_btfs.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
@@ -346,8 +346,8 @@ __main_btexit.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 __main_btok.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 __main_btcancel.MyBitmap = Other.GetBitmapFromString(var__main_s_skinfile);
 }
-var__main_s_skinfile = var__main_skinfolder+"\\FontColor.txt"; // String
-if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+var__main_s_skinfile = var__main_skinfolder+"\\FontColor.txt";
+if(System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_s_skinfile))) {
 // FontColor.txt holds the red, green and blue values on three lines. A missing line becomes
 // "@eof@", which makes Double.Parse throw and ends in ShowError. An empty line counts as 0.
 htStreams.Add("_main_c1", new CStreamReader(System.IO.Path.Combine(b4pdir, var__main_s_skinfile), Encoding.ASCII));
@@ -363,32 +363,32 @@ GC.Collect();
 }
 // The three parts are turned into one ARGB integer string, so the same parsing path below serves
 // both the default and the file value. Red 255, green 0, blue 0 gives the string for 0xFFFF0000.
-var__main_color = ((Color.FromArgb((int)(var__main_red == "" ? 0 : (double)Double.Parse(var__main_red, cul)), (int)(var__main_green == "" ? 0 : (double)Double.Parse(var__main_green, cul)), (int)(var__main_blue == "" ? 0 : (double)Double.Parse(var__main_blue, cul)))).ToArgb()).ToString(cul);
+var__main_color = Color.FromArgb((int)(var__main_red == "" ? 0 : Double.Parse(var__main_red, cul)), (int)(var__main_green == "" ? 0 : Double.Parse(var__main_green, cul)), (int)(var__main_blue == "" ? 0 : Double.Parse(var__main_blue, cul))).ToArgb().ToString(cul);
 }
-__main_btoptionsmonitor.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
-__main_btselarea.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
-__main_btfs.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
-__main_btmultifs.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
-__main_btexit.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
-__main_btok.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
-__main_btcancel.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : (double)Double.Parse(var__main_color, cul)));
+__main_btoptionsmonitor.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
+__main_btselarea.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
+__main_btfs.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
+__main_btmultifs.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
+__main_btexit.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
+__main_btok.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
+__main_btcancel.ForeColor = Color.FromArgb((int)(var__main_color == "" ? 0 : Double.Parse(var__main_color, cul)));
 } else {
 __main_btcaption.Text = "ScreenGrabber";
-__main_btcaption.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btcaption.Transparent = false;
 __main_btcaption.Refresh();
-__main_btoptionsmonitor.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btoptionsmonitor.Transparent = false;
 __main_btoptionsmonitor.Refresh();
-__main_btselarea.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btselarea.Transparent = false;
 __main_btselarea.Refresh();
-__main_btfs.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btfs.Transparent = false;
 __main_btfs.Refresh();
-__main_btmultifs.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btmultifs.Transparent = false;
 __main_btmultifs.Refresh();
-__main_btexit.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btexit.Transparent = false;
 __main_btexit.Refresh();
-__main_btok.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btok.Transparent = false;
 __main_btok.Refresh();
-__main_btcancel.Transparent = Boolean.Parse("false".ToLower(cul));
+__main_btcancel.Transparent = false;
 __main_btcancel.Refresh();
 }
 // Settings must be loaded before the options button text is shown, and loading may also write the
@@ -399,13 +399,13 @@ CEnhancedObject.htObjectNames.Remove(htControls["__main_be"]);
 }
 // The capture bitmap and rectangle match the measured screen size, so later captures cover the
 // full area until __main_savearea replaces the rectangle.
-__main_be = new ImageLibEx.BitmapEx((int)(var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)), (int)(var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)));
+__main_be = new ImageLibEx.BitmapEx((int)(var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)), (int)(var__main_fh == "" ? 0 : Double.Parse(var__main_fh, cul)));
 htControls["__main_be"] = __main_be;
 CEnhancedObject.htObjectNames[__main_be] = "__main_be";
 if(htControls["__main_rect"] != null) {
 CEnhancedObject.htObjectNames.Remove(htControls["__main_rect"]);
 }
-__main_rect = new ImageLibEx.RectangleEx(0, 0, (int)(var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)), (int)(var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)));
+__main_rect = new ImageLibEx.RectangleEx(0, 0, (int)(var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)), (int)(var__main_fh == "" ? 0 : Double.Parse(var__main_fh, cul)));
 htControls["__main_rect"] = __main_rect;
 CEnhancedObject.htObjectNames[__main_rect] = "__main_rect";
 // DoEvents and the pause let the screen settle before the first capture is taken.
@@ -414,17 +414,17 @@ Thread.Sleep(500);
 __main_be.ScreenCapture(__main_rect.Value);
 // The frozen capture becomes the form background. The area selection code repaints it to erase the
 // previous rectangle.
-__main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0); // Bitmap image
+__main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0);
 // Screens taller than 400 pixels get every control doubled in size by __main_changetovga.
-if ( (Screen.PrimaryScreen.Bounds.Height - (52 * scaleY)) / 1 > 400 ) {
+if ( Screen.PrimaryScreen.Bounds.Height - 52 * scaleY > 400 ) {
 __main_changetovga();
 }
 // OK is centred on the left quarter of the screen and Cancel on the right quarter. With fw 480 and
 // a button width of 170, OK's Left is 120 - 85 = 35 and Cancel's Left is 360 - 85 = 275.
-__main_btok.Top = (int)(Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (2)) - (__main_btok.Height / 1/ (2d))) * 1d);
-__main_btok.Left = (int)(Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (4)) - (__main_btok.Width / 1/ (2d))) * 1d);
-__main_btcancel.Top = (int)(Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (2)) - (__main_btcancel.Height / 1/ (2d))) * 1d);
-__main_btcancel.Left = (int)(Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (2)) + ((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (4)) - (__main_btcancel.Width / 1/ (2d))) * 1d);
+__main_btok.Top = (int)Math.Floor((var__main_fh == "" ? 0 : Double.Parse(var__main_fh, cul)) / 2 - __main_btok.Height / 2d);
+__main_btok.Left = (int)Math.Floor((var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)) / 4 - __main_btok.Width / 2d);
+__main_btcancel.Top = (int)Math.Floor((var__main_fh == "" ? 0 : Double.Parse(var__main_fh, cul)) / 2 - __main_btcancel.Height / 2d);
+__main_btcancel.Left = (int)Math.Floor((var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)) / 2 + (var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)) / 4 - __main_btcancel.Width / 2d);
 __main_fmscreen.show();
 return "";
 }
@@ -473,8 +473,8 @@ return "";
 // The app's own window is found by its title and hidden, so it does not appear in the shots. If
 // the handle is not found the run is aborted and the program closes.
 var__main_windowhandle = __main_dzhw.GetWindowHandle("null", "ScreenGrabber").ToString(cul);
-if ( (var__main_windowhandle == "" ? 0 : (double)Double.Parse(var__main_windowhandle, cul)) > 0  ) {
-__main_dzhw.ShowWindow((int)(var__main_windowhandle == "" ? 0 : (double)Double.Parse(var__main_windowhandle, cul)), 0);
+if ( (var__main_windowhandle == "" ? 0 : Double.Parse(var__main_windowhandle, cul)) > 0  ) {
+__main_dzhw.ShowWindow((int)(var__main_windowhandle == "" ? 0 : Double.Parse(var__main_windowhandle, cul)), 0);
 } else {
 MessageBox.Show("Упс, ошибочка вышла (HWND_Error)!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
@@ -502,21 +502,21 @@ return "";
 // its shots apart. For example, if "0001" and "0002" exist, the shots go into "0003".
 var__main_i = "1";
 var__main_s_subfolder = var__main_s_rootpath+"\\"+__main_addzero_2(var__main_i);
-while (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_subfolder)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-var__main_i = ((var__main_i == "" ? 0 : (double)Double.Parse(var__main_i, cul)) + 1).ToString(cul);
+while (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_subfolder))) {
+var__main_i = ((var__main_i == "" ? 0 : Double.Parse(var__main_i, cul)) + 1).ToString(cul);
 var__main_s_subfolder = var__main_s_rootpath+"\\"+__main_addzero_2(var__main_i);
 Application.DoEvents();
 }
 // An empty count also lands here, because LCompareEqual treats "" as "0".
 if ( LCompareEqual(var__main_shotscount, "0") ) {
-if ( (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul)) > 0  ) {
+if ( (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul)) > 0  ) {
 // The start time is kept as a tick string; there are 10,000,000 ticks per second, hence the
 // division by 1e+007. With delay 5 the loop runs for just over 5 seconds.
 var__main_s_startticks = System.DateTime.Now.Ticks.ToString(cul);
 // Counts only the saved shots. It is reported at the end because the number of shots in this mode
 // depends on capture speed.
 var__main_s_savedcount = "0";
-while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : (double)Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul))) {
+while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul))) {
 __main_be.ScreenCapture(__main_rect.Value);
 // The folder is built again on every shot so that {Date} is re-expanded, and a missing folder is
 // recreated if it was removed.
@@ -530,8 +530,8 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
-var__main_s_savedcount = ((var__main_s_savedcount == "" ? 0 : (double)Double.Parse(var__main_s_savedcount, cul)) + 1).ToString(cul);
+if ( __main_savescreenshot(var__main_s_folder) ) {
+var__main_s_savedcount = ((var__main_s_savedcount == "" ? 0 : Double.Parse(var__main_s_savedcount, cul)) + 1).ToString(cul);
 } else {
 MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
@@ -551,10 +551,10 @@ MessageBox.Show("Выполнено!"+"\r"+"\n"+"Создано "+var__main_s_sa
 }
 // Reached only when the delay is exactly "0" or empty, so it cannot overlap the timed branch
 // below.
-if ( (var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul)) > 0  && LCompareEqual(var__main_delay, "0") ) {
+if ( (var__main_shotscount == "" ? 0 : Double.Parse(var__main_shotscount, cul)) > 0  && LCompareEqual(var__main_delay, "0") ) {
 var__main_i2 = "1";
-var__main_endValue = var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul);
-var__main_incValue = var__main_i2  == "" ? 0 : (double)Double.Parse(var__main_i2, cul);
+var__main_endValue = var__main_shotscount == "" ? 0 : Double.Parse(var__main_shotscount, cul);
+var__main_incValue = var__main_i2  == "" ? 0 : Double.Parse(var__main_i2, cul);
 // The loop runs from 1 to count inclusive, so count 5 takes exactly 5 shots.
 while (var__main_incValue <= var__main_endValue) {
 __main_be.ScreenCapture(__main_rect.Value);
@@ -568,7 +568,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder) ) {
 } else {
 MessageBox.Show("Упс, ошибочка вышла!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 if ( mainForm != null ) {
@@ -588,15 +588,15 @@ MessageBox.Show("Выполнено!"+"\r"+"\n"+"Создано "+var__main_shot
 }
 // This requires both values above zero. The first mode required count 0 and the second required
 // delay 0, so only one of the three blocks ever runs.
-if ( (var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul)) > 0  ) {
-if ( (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul)) > 0  ) {
+if ( (var__main_shotscount == "" ? 0 : Double.Parse(var__main_shotscount, cul)) > 0  ) {
+if ( (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul)) > 0  ) {
 var__main_i3 = "1";
-var__main_lastshot = var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul);
-var__main_shot = var__main_i3  == "" ? 0 : (double)Double.Parse(var__main_i3, cul);
+var__main_lastshot = var__main_shotscount == "" ? 0 : Double.Parse(var__main_shotscount, cul);
+var__main_shot = var__main_i3  == "" ? 0 : Double.Parse(var__main_i3, cul);
 while (var__main_shot <= var__main_lastshot) {
 var__main_s_startticks = System.DateTime.Now.Ticks.ToString(cul);
 // The wait comes before each capture, so the first shot is also taken only after delay seconds.
-while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : (double)Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul))) {
+while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul))) {
 Application.DoEvents();
 Thread.Sleep(10);
 }
@@ -611,7 +611,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder) ) {
 // In this mode the sound is played after every shot rather than once at the end.
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 } else {
@@ -661,7 +661,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder) ) {
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 if ( LCompareEqual(var__main_showrequests, "true") ) {
 if (MessageBox.Show("Открыть скриншот?", "ScreenGrabber", MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
@@ -708,7 +708,7 @@ CEnhancedObject.htObjectNames.Remove(htControls["__main_de"]);
 __main_de = new ImageLibEx.DrawerEx(__main_fmscreen.MyBitmap);
 htControls["__main_de"] = __main_de;
 CEnhancedObject.htObjectNames[__main_de] = "__main_de";
-__main_de.DrawRectangle2(__main_pe.Value, (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (4))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (4))))), (int)((Math.Floor(((var__main_fw == "" ? 0 : (double)Double.Parse(var__main_fw, cul)) / (2))))), (int)((Math.Floor(((var__main_fh == "" ? 0 : (double)Double.Parse(var__main_fh, cul)) / (2))))));
+__main_de.DrawRectangle2(__main_pe.Value, (int)Math.Floor((var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)) / 4), (int)Math.Floor((var__main_fh == "" ? 0 : Double.Parse(var__main_fh, cul)) / 4), (int)Math.Floor((var__main_fw == "" ? 0 : Double.Parse(var__main_fw, cul)) / 2), (int)Math.Floor((var__main_fh == "" ? 0 : Double.Parse(var__main_fh, cul)) / 2));
 __main_fmscreen.Refresh();
 return "";
 }
@@ -724,9 +724,9 @@ return "";
 private string __main_savearea () {
 string var__main_s_folder;
 try  {
-__main_btok.Visible = Boolean.Parse("false".ToLower(cul));
-__main_btcancel.Visible = Boolean.Parse("false".ToLower(cul));
-__main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0); // Bitmap image
+__main_btok.Visible = false;
+__main_btcancel.Visible = false;
+__main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0);
 // A zero-size rectangle leaves the bitmap as the clean capture that was just drawn.
 __main_de.DrawRectangle2(__main_pe.Value, 0, 0, 0, 0);
 __main_fmscreen.Refresh();
@@ -736,7 +736,7 @@ CEnhancedObject.htObjectNames.Remove(htControls["__main_rect"]);
 // The rectangle is given as start point plus width and height, taken as end minus start. Mouse-up
 // only shows OK when the end lies strictly right of and below the start, so both sizes are
 // positive here. For example, start (20,30) and end (120,90) give width 100 and height 60.
-__main_rect = new ImageLibEx.RectangleEx((int)(var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul)), (int)(var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul)), (int)(((var__main_selendx == "" ? 0 : (double)Double.Parse(var__main_selendx, cul)) - (var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul)))), (int)(((var__main_selendy == "" ? 0 : (double)Double.Parse(var__main_selendy, cul)) - (var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul)))));
+__main_rect = new ImageLibEx.RectangleEx((int)(var__main_selstartx == "" ? 0 : Double.Parse(var__main_selstartx, cul)), (int)(var__main_selstarty == "" ? 0 : Double.Parse(var__main_selstarty, cul)), (int)(((var__main_selendx == "" ? 0 : Double.Parse(var__main_selendx, cul)) - (var__main_selstartx == "" ? 0 : Double.Parse(var__main_selstartx, cul)))), (int)(((var__main_selendy == "" ? 0 : Double.Parse(var__main_selendy, cul)) - (var__main_selstarty == "" ? 0 : Double.Parse(var__main_selstarty, cul)))));
 htControls["__main_rect"] = __main_rect;
 CEnhancedObject.htObjectNames[__main_rect] = "__main_rect";
 // This captures the live screen in the chosen area, not the frozen bitmap, so it relies on the
@@ -752,7 +752,7 @@ CloseProgram();
 }
 return "";
 }
-if ( __main_savescreenshot(var__main_s_folder).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( __main_savescreenshot(var__main_s_folder) ) {
 __main_soundex(b4pdir+"\\capture.wav", var__main_playsound);
 if ( LCompareEqual(var__main_showrequests, "true") ) {
 if (MessageBox.Show("Открыть скриншот?", "ScreenGrabber", MessageBoxButtons.YesNo, MessageBoxIcon.None, MessageBoxDefaultButton.Button1) == DialogResult.Yes) {
@@ -794,9 +794,9 @@ return "";
 /// </summary>
 private string __main_cancel () {
 try  {
-__main_btok.Visible = Boolean.Parse("false".ToLower(cul));
-__main_btcancel.Visible = Boolean.Parse("false".ToLower(cul));
-__main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0); // Bitmap image
+__main_btok.Visible = false;
+__main_btcancel.Visible = false;
+__main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0);
 __main_showcontrols("true");
 __main_fmscreen.Refresh();
 return "";
@@ -834,7 +834,7 @@ return "";
 __main_fmscreen.drawImage(__main_fmscreen.graphics, Other.GetBitmapFromString(__main_be.Value), 0, 0);
 // Width and height are the pointer position minus the start point. They are negative when dragging
 // up or left.
-__main_de.DrawRectangle2(__main_pe.Value, (int)(var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul)), (int)(var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul)), (int)((var__main_x == "" ? 0 : (double)Double.Parse(var__main_x, cul)) - (var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul))), (int)((var__main_y == "" ? 0 : (double)Double.Parse(var__main_y, cul)) - (var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul))));
+__main_de.DrawRectangle2(__main_pe.Value, (int)(var__main_selstartx == "" ? 0 : Double.Parse(var__main_selstartx, cul)), (int)(var__main_selstarty == "" ? 0 : Double.Parse(var__main_selstarty, cul)), (int)((var__main_x == "" ? 0 : Double.Parse(var__main_x, cul)) - (var__main_selstartx == "" ? 0 : Double.Parse(var__main_selstartx, cul))), (int)((var__main_y == "" ? 0 : Double.Parse(var__main_y, cul)) - (var__main_selstarty == "" ? 0 : Double.Parse(var__main_selstarty, cul))));
 __main_fmscreen.Refresh();
 return "";
 }
@@ -857,11 +857,11 @@ var__main_selendx = var__main_x;
 var__main_selendy = var__main_y;
 // A selection dragged up or left, or a zero-size one, returns with the buttons still hidden, so
 // only a new drag can continue.
-if ( (var__main_selstartx == "" ? 0 : (double)Double.Parse(var__main_selstartx, cul)) >= (var__main_x == "" ? 0 : (double)Double.Parse(var__main_x, cul)) || (var__main_selstarty == "" ? 0 : (double)Double.Parse(var__main_selstarty, cul)) >= (var__main_y == "" ? 0 : (double)Double.Parse(var__main_y, cul))  ) {
+if ( (var__main_selstartx == "" ? 0 : Double.Parse(var__main_selstartx, cul)) >= (var__main_x == "" ? 0 : Double.Parse(var__main_x, cul)) || (var__main_selstarty == "" ? 0 : Double.Parse(var__main_selstarty, cul)) >= (var__main_y == "" ? 0 : Double.Parse(var__main_y, cul))  ) {
 return "";
 }
-__main_btok.Visible = Boolean.Parse("true".ToLower(cul));
-__main_btcancel.Visible = Boolean.Parse("true".ToLower(cul));
+__main_btok.Visible = true;
+__main_btcancel.Visible = true;
 return "";
 }
 catch(Exception _ex) {
@@ -881,8 +881,8 @@ return "";
 var__main_draw = "true";
 var__main_selstartx = var__main_x;
 var__main_selstarty = var__main_y;
-__main_btok.Visible = Boolean.Parse("false".ToLower(cul));
-__main_btcancel.Visible = Boolean.Parse("false".ToLower(cul));
+__main_btok.Visible = false;
+__main_btcancel.Visible = false;
 return "";
 }
 catch(Exception _ex) {
@@ -996,11 +996,11 @@ return "";
 private string __main_createpath (string var__main_s_path) {
 string var__main_s_date;
 try  {
-if ( var__main_s_path.IndexOf("{Date}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
+if ( var__main_s_path.IndexOf("{Date}", 0) != -1 ) {
 var__main_s_date = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
 var__main_s_path = var__main_s_path.Replace("{Date}", var__main_s_date);
 }
-if (__main_forcedirs(var__main_s_path).ToString().ToLower(cul) == (Boolean.Parse("false")).ToString().ToLower(cul)) {
+if (!__main_forcedirs(var__main_s_path)) {
 MessageBox.Show("Не удалось создать указанную папку!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 return "";
 }
@@ -1035,20 +1035,20 @@ var__main_s_date = (string)localVars[1];
 var__main_s_filename = (string)localVars[0];
 if(err_main_savescreenshot == 1) {
 err_main_savescreenshot = 0;
-return Boolean.Parse("false");
+return false;
 }
 }
 var__main_s_filename = var__main_imagename;
 // The file name must not contain path separators or reserved characters, because it is later
 // joined to var__main_apath with a backslash.
 var__main_s_filename = __main_replacebadsymbols(var__main_s_filename, "_");
-if ( var__main_s_filename.IndexOf("{Date}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
+if ( var__main_s_filename.IndexOf("{Date}", 0) != -1 ) {
 // Day and month are padded to two digits by __main_addzero and joined with dots, so day 5 becomes
 // "05".
 var__main_s_date = __main_addzero(System.DateTime.Now.Day.ToString(cul))+"."+__main_addzero(System.DateTime.Now.Month.ToString(cul))+"."+System.DateTime.Now.Year.ToString(cul);
 var__main_s_filename = var__main_s_filename.Replace("{Date}", var__main_s_date);
 }
-if ( var__main_s_filename.IndexOf("{Time}", 0).ToString(cul) != ((-1).ToString(cul)) ) {
+if ( var__main_s_filename.IndexOf("{Time}", 0) != -1 ) {
 // Dashes separate hours, minutes and seconds here because ':' cannot appear in a file name. A time
 // of 9:07:30 becomes "09-07-30".
 var__main_s_time = __main_addzero(System.DateTime.Now.Hour.ToString(cul))+"-"+__main_addzero(System.DateTime.Now.Minute.ToString(cul))+"-"+__main_addzero(System.DateTime.Now.Second.ToString(cul));
@@ -1061,9 +1061,9 @@ var__main_ascrname = var__main_apath+"\\"+var__main_s_filename+"_"+__main_addzer
 // it increments the counter, so the first pass checks "_0001" twice and the next pass checks
 // "_0002". Relative paths are resolved against b4pdir; Path.Combine keeps an absolute path
 // unchanged.
-while (System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_ascrname+"."+var__main_imageformat)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+while (System.IO.File.Exists(System.IO.Path.Combine(b4pdir, var__main_ascrname+"."+var__main_imageformat))) {
 var__main_ascrname = var__main_apath+"\\"+var__main_s_filename+"_"+__main_addzero_2(var__main_s_counter);
-var__main_s_counter = ((var__main_s_counter == "" ? 0 : (double)Double.Parse(var__main_s_counter, cul)) + 1).ToString(cul);
+var__main_s_counter = ((var__main_s_counter == "" ? 0 : Double.Parse(var__main_s_counter, cul)) + 1).ToString(cul);
 Application.DoEvents();
 }
 // From here on a failure goes through the silent retry path in the catch block rather than through
@@ -1074,7 +1074,7 @@ errorStep = 1;
 // an empty zoom falls through to Zoom(0).
 if (LCompareEqual(var__main_zoom, "100")) {
 } else {
-__main_be.Zoom((int)(var__main_zoom == "" ? 0 : (double)Double.Parse(var__main_zoom, cul)));
+__main_be.Zoom((int)(var__main_zoom == "" ? 0 : Double.Parse(var__main_zoom, cul)));
 }
 // Only the four lower-case names offered by the settings combo are written. Any other stored
 // format saves nothing, yet the method still returns true.
@@ -1087,7 +1087,7 @@ __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "J");
 } else if ( var__main_imageformat == "png" ) {
 __main_be.SaveImage(var__main_ascrname+"."+var__main_imageformat, "P");
 }
-return Boolean.Parse("true");
+return true;
 }
 catch(Exception _ex) {
     // errorStep is still 0 if the failure happened while the name was being built, and that
@@ -1110,13 +1110,13 @@ return false;
     /// </summary>
     private string __main_addzero_2 (string var__main_anumber) {
 try  {
-if ( (var__main_anumber == "" ? 0 : (double)Double.Parse(var__main_anumber, cul)) < 10  ) {
+if ( (var__main_anumber == "" ? 0 : Double.Parse(var__main_anumber, cul)) < 10  ) {
 return "000"+var__main_anumber;
 }
-if ( (var__main_anumber == "" ? 0 : (double)Double.Parse(var__main_anumber, cul)) < 100  ) {
+if ( (var__main_anumber == "" ? 0 : Double.Parse(var__main_anumber, cul)) < 100  ) {
 return "00"+var__main_anumber;
 }
-if ( (var__main_anumber == "" ? 0 : (double)Double.Parse(var__main_anumber, cul)) < 1000  ) {
+if ( (var__main_anumber == "" ? 0 : Double.Parse(var__main_anumber, cul)) < 1000  ) {
 return "0"+var__main_anumber;
 }
 return var__main_anumber;
@@ -1131,7 +1131,7 @@ return "";
 /// </summary>
 private string __main_soundex (string var__main_afile, string var__main_play) {
 try  {
-if (var__main_play.ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+if (var__main_play.ToLower(cul) == "true") {
 Other.Sound(System.IO.Path.Combine(b4pdir, var__main_afile));
 }
 return "";
@@ -1157,25 +1157,25 @@ try  {
 var__main_controls = Other.GetControls("main", "");
 var__main_controls_nr = "0";
 var__main_endValue = var__main_controls.Length - 1;
-var__main_incValue = var__main_controls_nr  == "" ? 0 : (double)Double.Parse(var__main_controls_nr, cul);
+var__main_incValue = var__main_controls_nr  == "" ? 0 : Double.Parse(var__main_controls_nr, cul);
 while (var__main_incValue <= var__main_endValue) {
-var__main_ctlname = var__main_controls[(int)(var__main_controls_nr == "" ? 0 : (double)Double.Parse(var__main_controls_nr, cul))];
+var__main_ctlname = var__main_controls[(int)(var__main_controls_nr == "" ? 0 : Double.Parse(var__main_controls_nr, cul))];
 var__main_ctltype = Other.ControlType("main", var__main_ctlname == null ? "" : var__main_ctlname);
 if (var__main_ctltype == "NumUpDown" || var__main_ctltype == "Button" || var__main_ctltype == "TextBox" || var__main_ctltype == "Label" || var__main_ctltype == "ComboBox" || var__main_ctltype == "Panel" || var__main_ctltype == "RadioBtn" || var__main_ctltype == "ImageButton" || var__main_ctltype == "CheckBox") {
 var__main_ctl = (System.Windows.Forms.Control)htControls[("_"+Other.FixRuntimeControlName(var__main_ctlname == null ? "" : var__main_ctlname, "main")).ToLower(cul)];
 // A button at Left 10 with Width 220 ends up at Left 20 with Width 440.
-var__main_ctl.Left = (int)(2 * (var__main_ctl.Left / 1) * 1d);
-var__main_ctl.Top = (int)(2 * (var__main_ctl.Top / 1) * 1d);
-var__main_ctl.Height = (int)(2 * (var__main_ctl.Height / 1) * 1d);
-var__main_ctl.Width = (int)(2 * (var__main_ctl.Width / 1) * 1d);
-var__main_ctl.Font = new Font(var__main_ctl.Font.Name, (float)(var__main_ctl.Font.Size + 1d), var__main_ctl.Font.Style);
+var__main_ctl.Left = 2 * var__main_ctl.Left;
+var__main_ctl.Top = 2 * var__main_ctl.Top;
+var__main_ctl.Height = 2 * var__main_ctl.Height;
+var__main_ctl.Width = 2 * var__main_ctl.Width;
+var__main_ctl.Font = new Font(var__main_ctl.Font.Name, var__main_ctl.Font.Size + 1, var__main_ctl.Font.Style);
 }
 var__main_incValue += 1;
 var__main_controls_nr = (var__main_incValue).ToString(cul);
 }
 // The exit button sits flush with the bottom of the usable height, which is the screen height less
 // 52 scaled pixels.
-__main_btexit.Top = (int)((((Screen.PrimaryScreen.Bounds.Height - (52 * scaleY))   / 1) - (__main_btexit.Height / 1)) * 1d);
+__main_btexit.Top = (int)(Screen.PrimaryScreen.Bounds.Height - 52 * scaleY - __main_btexit.Height);
 return "";
 }
 catch(Exception _ex) {
@@ -1192,14 +1192,14 @@ string var__main_ctr;
 double var__main_endValue;
 double var__main_incValue;
 try  {
-var__main_badchars = new String[] {"\\", "/", ":", "*", "?", "<", ">", "|",  "\"".ToString(cul)};
+var__main_badchars = new String[] {"\\", "/", ":", "*", "?", "<", ">", "|", "\""};
 var__main_ctr = "0";
 // The loop bound must equal the array length, nine, or characters are skipped or the index goes
 // past the end.
 var__main_endValue = (9 - 1);
-var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
+var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-var__main_s_filename = var__main_s_filename.Replace(var__main_badchars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], var__main_replacetochar);
+var__main_s_filename = var__main_s_filename.Replace(var__main_badchars[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))], var__main_replacetochar);
 var__main_incValue += 1;
 var__main_ctr = (var__main_incValue).ToString(cul);
 }
@@ -1219,18 +1219,18 @@ string var__main_ctr;
 double var__main_endValue;
 double var__main_incValue;
 try  {
-var__main_badpathchars = new String[] {"/", "*", "?", "<", ">", "|",  "\"".ToString(cul)};
+var__main_badpathchars = new String[] {"/", "*", "?", "<", ">", "|", "\""};
 var__main_ctr = "0";
 var__main_endValue = (7 - 1);
-var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
+var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-if (var__main_s_filename.IndexOf(var__main_badpathchars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], 0).ToString(cul) != ((-1).ToString(cul))) {
-return Boolean.Parse("true");
+if (var__main_s_filename.IndexOf(var__main_badpathchars[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))], 0) != -1) {
+return true;
 }
 var__main_incValue += 1;
 var__main_ctr = (var__main_incValue).ToString(cul);
 }
-return Boolean.Parse("false");
+return false;
 }
 catch(Exception _ex) {
 if ( ShowError(_ex, "_main_isbadsymbolsinpath")) return false;
@@ -1246,18 +1246,18 @@ string var__main_ctr;
 double var__main_endValue;
 double var__main_incValue;
 try  {
-var__main_badnamechars = new String[] {"*", "?", "<", ">", "|",  "\"".ToString(cul)};
+var__main_badnamechars = new String[] {"*", "?", "<", ">", "|", "\""};
 var__main_ctr = "0";
 var__main_endValue = (6 - 1);
-var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
+var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-if (var__main_s_filename.IndexOf(var__main_badnamechars[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))], 0).ToString(cul) != ((-1).ToString(cul))) {
-return Boolean.Parse("true");
+if (var__main_s_filename.IndexOf(var__main_badnamechars[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))], 0) != -1) {
+return true;
 }
 var__main_incValue += 1;
 var__main_ctr = (var__main_incValue).ToString(cul);
 }
-return Boolean.Parse("false");
+return false;
 }
 catch(Exception _ex) {
 if ( ShowError(_ex, "_main_isbadsymbolsinfilename")) return false;
@@ -1272,8 +1272,8 @@ try  {
 while (Other.SubString(var__main_s_input, 0, 1) == " ") {
 var__main_s_input = var__main_s_input.Remove(0, 1);
 }
-while (Other.SubString(var__main_s_input, ((int)(var__main_s_input.Length - 1)), 1) == " ") {
-var__main_s_input = var__main_s_input.Remove(((int)(var__main_s_input.Length - 1)), 1);
+while (Other.SubString(var__main_s_input, var__main_s_input.Length - 1, 1) == " ") {
+var__main_s_input = var__main_s_input.Remove(var__main_s_input.Length - 1, 1);
 }
 return var__main_s_input;
 }
@@ -1287,7 +1287,7 @@ return "";
 /// </summary>
 private string __main_addslash (string var__main_s_path) {
 try  {
-if (Other.SubString(var__main_s_path, (int)(var__main_s_path.Length - 1), 1) == "\\") {
+if (Other.SubString(var__main_s_path, var__main_s_path.Length - 1, 1) == "\\") {
 return var__main_s_path;
 }
 return var__main_s_path+"\\";
@@ -1302,8 +1302,8 @@ return "";
 /// </summary>
 private string __main_delslash (string var__main_s_path) {
 try  {
-if (Other.SubString(var__main_s_path, (int)(var__main_s_path.Length - 1), 1) == "\\") {
-return var__main_s_path.Remove(((int)(var__main_s_path.Length - 1)), 1);
+if (Other.SubString(var__main_s_path, var__main_s_path.Length - 1, 1) == "\\") {
+return var__main_s_path.Remove(var__main_s_path.Length - 1, 1);
 }
 return var__main_s_path;
 }
@@ -1325,17 +1325,17 @@ string var__main_level;
 try  {
 // The trailing backslash makes sure the last level is also found by the separator search.
 var__main_remaining = __main_addslash(var__main_spath);
-if (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_spath)).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
-return Boolean.Parse("true");
+if (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_spath))) {
+return true;
 }
 var__main_slashpos = var__main_remaining.IndexOf("\\", 0).ToString(cul);
-while (! LCompareEqual(var__main_slashpos, (-1).ToString(cul))) {
-var__main_level = Other.SubString(var__main_remaining, 0, (int)((var__main_slashpos == "" ? 0 : (double)Double.Parse(var__main_slashpos, cul)) + 1));
+while (! LCompareEqual(var__main_slashpos, "-1")) {
+var__main_level = Other.SubString(var__main_remaining, 0, (int)((var__main_slashpos == "" ? 0 : Double.Parse(var__main_slashpos, cul)) + 1));
 // var__main_s_tobecreated grows by one level on each pass, so every parent is present before its child
 // is created.
 var__main_s_tobecreated += var__main_level;
-var__main_remaining = var__main_remaining.Remove(0, (int)((var__main_slashpos == "" ? 0 : (double)Double.Parse(var__main_slashpos, cul)) + 1));
-if (System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated)).ToString(cul).ToLower(cul) == (Boolean.Parse("false")).ToString().ToLower(cul)) {
+var__main_remaining = var__main_remaining.Remove(0, (int)((var__main_slashpos == "" ? 0 : Double.Parse(var__main_slashpos, cul)) + 1));
+if (!System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated))) {
 System.IO.Directory.CreateDirectory(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated));
 }
 var__main_slashpos = var__main_remaining.IndexOf("\\", 0).ToString(cul);
@@ -1344,7 +1344,7 @@ Thread.Sleep(10);
 }
 // If the path holds no backslash at all, this checks an empty relative path, which resolves to
 // b4pdir itself.
-return Boolean.Parse(System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated)).ToString(cul).ToLower(cul));
+return System.IO.Directory.Exists(System.IO.Path.Combine(b4pdir, var__main_s_tobecreated));
 }
 catch(Exception _ex) {
 if ( ShowError(_ex, "_main_forcedirs")) return false;
@@ -1361,7 +1361,7 @@ try  {
 if ( LCompareEqual(var__main_avalue, "0") ) {
 return "00";
 }
-if ( (var__main_avalue == "" ? 0 : (double)Double.Parse(var__main_avalue, cul)) > 9  ) {
+if ( (var__main_avalue == "" ? 0 : Double.Parse(var__main_avalue, cul)) > 9  ) {
 return var__main_avalue;
 }
 return "0"+var__main_avalue;
@@ -1376,7 +1376,7 @@ return "";
 /// </summary>
 private string __main_bthelp_click () {
 try  {
-if ( System.IO.File.Exists(System.IO.Path.Combine(b4pdir, "Readme.txt")).ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( System.IO.File.Exists(System.IO.Path.Combine(b4pdir, "Readme.txt")) ) {
 Other.Shell("Readme.txt", "");
 }
 return "";
@@ -1392,7 +1392,7 @@ return "";
 /// </summary>
 private string __main_bthardkeys_click () {
 try  {
-if ( cPPC.ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( cPPC.ToLower(cul) == "true" ) {
 Other.Shell("\\windows\\ctlpnl.exe", "cplmain,12");
 }
 return "";
@@ -1530,10 +1530,10 @@ double var__main_incValue;
 try  {
 var__main_ctr = "0";
 var__main_endValue = ((__main_cbformat.Items.Count) - 1);
-var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
+var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-if ( LCompareEqual(var__main_imageformat, __main_cbformat.Items[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))].ToString().ToLower(cul)) ) {
-__main_cbformat.SelectedIndex = (int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul));
+if ( LCompareEqual(var__main_imageformat, __main_cbformat.Items[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))].ToString().ToLower(cul)) ) {
+__main_cbformat.SelectedIndex = (int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul));
 break;
 }
 var__main_incValue += 1;
@@ -1541,10 +1541,10 @@ var__main_ctr = (var__main_incValue).ToString(cul);
 }
 var__main_ctr = "0";
 var__main_endValue = ((__main_cbzoom.Items.Count) - 1);
-var__main_incValue = var__main_ctr  == "" ? 0 : (double)Double.Parse(var__main_ctr, cul);
+var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
-if ( LCompareEqual(var__main_zoom, __main_cbzoom.Items[(int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul))].ToString()) ) {
-__main_cbzoom.SelectedIndex = (int)(var__main_ctr == "" ? 0 : (double)Double.Parse(var__main_ctr, cul));
+if ( LCompareEqual(var__main_zoom, __main_cbzoom.Items[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))].ToString()) ) {
+__main_cbzoom.SelectedIndex = (int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul));
 break;
 }
 var__main_incValue += 1;
@@ -1552,8 +1552,8 @@ var__main_ctr = (var__main_incValue).ToString(cul);
 }
 // The values are cut to whole numbers. The control ranges are 0-100 for count and 0-300 for delay,
 // so stored values outside them may be refused by the control.
-__main_nuddelay.Value = (Decimal)(int)(var__main_delay == "" ? 0 : (double)Double.Parse(var__main_delay, cul));
-__main_nudcount.Value = (Decimal)(int)(var__main_shotscount == "" ? 0 : (double)Double.Parse(var__main_shotscount, cul));
+__main_nuddelay.Value = (int)(var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul));
+__main_nudcount.Value = (int)(var__main_shotscount == "" ? 0 : Double.Parse(var__main_shotscount, cul));
 __main_tbname.Text = var__main_imagename;
 __main_tbpath.Text = var__main_path2save;
 __main_chbsound.Checked = Boolean.Parse(var__main_playsound.ToLower(cul));
@@ -1591,41 +1591,41 @@ if ( ( __main_nuddelay.Value ) < 0 || ( __main_nuddelay.Value ) > 300  ) {
 MessageBox.Show("Задержка должна быть в диапазоне 0-300!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.Information, MessageBoxDefaultButton.Button1);
 return "";
 }
-if (__main_isbadsymbolsinfilename((__main_tbname.Text)).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+if (__main_isbadsymbolsinfilename(__main_tbname.Text)) {
 MessageBox.Show("Имя файла содержит недопустимые символы!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbname.Focus();
 return "";
 }
-if (__main_trim((__main_tbname.Text)) == "") {
+if (__main_trim(__main_tbname.Text) == "") {
 MessageBox.Show("Проверьте поле 'Имя файла'!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbname.Focus();
 return "";
 }
-if (__main_isbadsymbolsinpath((__main_tbpath.Text)).ToString().ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+if (__main_isbadsymbolsinpath(__main_tbpath.Text)) {
 MessageBox.Show("Путь содержит недопустимые символы!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbpath.Focus();
 return "";
 }
-if (__main_trim((__main_tbpath.Text)) == "") {
+if (__main_trim(__main_tbpath.Text) == "") {
 MessageBox.Show("Проверьте поле 'Папка'!", "ScreenGrabber", MessageBoxButtons.OK, MessageBoxIcon.None, MessageBoxDefaultButton.Button1);
 __main_tbpath.Focus();
 return "";
 }
 // Formats are kept in lower case so they match the file extension and the branches in
 // __main_savescreenshot.
-var__main_imageformat = (__main_cbformat.Items[(int)__main_cbformat.SelectedIndex]).ToString().ToLower(cul);
-var__main_zoom = (__main_cbzoom.Items[(int)__main_cbzoom.SelectedIndex]).ToString();
+var__main_imageformat = __main_cbformat.Items[__main_cbformat.SelectedIndex].ToString().ToLower(cul);
+var__main_zoom = __main_cbzoom.Items[__main_cbzoom.SelectedIndex].ToString();
 var__main_delay = ( __main_nuddelay.Value ).ToString(cul);
 var__main_shotscount = ( __main_nudcount.Value ).ToString(cul);
 // Spaces are trimmed in the text boxes as well, so the form shows what was saved.
-__main_tbname.Text = __main_trim((__main_tbname.Text));
-__main_tbpath.Text = __main_trim((__main_tbpath.Text));
+__main_tbname.Text = __main_trim(__main_tbname.Text);
+__main_tbpath.Text = __main_trim(__main_tbpath.Text);
 var__main_imagename = __main_tbname.Text;
 var__main_path2save = __main_tbpath.Text;
 // bool.ToString gives "True" or "False", and it is lower-cased so the string comparisons elsewhere
 // match "true".
-var__main_playsound = ((__main_chbsound.Checked)).ToString(cul).ToLower(cul);
-var__main_showrequests = ((__main_chbquest.Checked)).ToString(cul).ToLower(cul);
+var__main_playsound = __main_chbsound.Checked.ToString(cul).ToLower(cul);
+var__main_showrequests = __main_chbquest.Checked.ToString(cul).ToLower(cul);
 __main_savesettings();
 __main_updateoptionsmonitor();
 return "";
@@ -1665,7 +1665,7 @@ string var__main_caret;
 try  {
 // The target box is chosen by the last focus event, because pressing the pattern button takes
 // focus away from the box.
-if ( var__main_tb_fname_selected.ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul) ) {
+if ( var__main_tb_fname_selected.ToLower(cul) == "true" ) {
 var__main_textbox = "tbName";
 } else {
 var__main_textbox = "tbPath";
@@ -1675,9 +1675,9 @@ return "";
 }
 // The caret is read before the text is replaced, because setting Text resets the selection.
 var__main_caret = (((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionStart).ToString(cul);
-((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text = (((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text).Insert((int)(var__main_caret == "" ? 0 : (double)Double.Parse(var__main_caret, cul)), var__main_pattern);
-((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionStart = (int)(var__main_caret == "" ? 0 : (double)Double.Parse(var__main_caret, cul));
-((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionLength = (int)var__main_pattern.Length;
+((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text = (((IText)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Text).Insert((int)(var__main_caret == "" ? 0 : Double.Parse(var__main_caret, cul)), var__main_pattern);
+((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionStart = (int)(var__main_caret == "" ? 0 : Double.Parse(var__main_caret, cul));
+((CEnhancedTextBox)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).SelectionLength = var__main_pattern.Length;
 ((Control)htControls["_"+Other.FixRuntimeControlName(var__main_textbox, "main").ToLower(cul)]).Focus();
 return "";
 }
@@ -1718,10 +1718,10 @@ CEnhancedObject.htObjectNames.Remove(htControls["__main_folderdialog"]);
 __main_folderdialog = new fgControls.fgControls.fgDirChooser();
 htControls["__main_folderdialog"] = __main_folderdialog;
 CEnhancedObject.htObjectNames[__main_folderdialog] = "__main_folderdialog";
-__main_folderdialog.DialogTitel = "Выбор папки"; // String
-__main_folderdialog.mnuCanceltext = "Отмена"; // String
-__main_folderdialog.mnuOKtext = "Принять"; // String
-if (__main_folderdialog.ShowDialog("\\").ToString(cul).ToLower(cul) == (Boolean.Parse("true")).ToString().ToLower(cul)) {
+__main_folderdialog.DialogTitel = "Выбор папки";
+__main_folderdialog.mnuCanceltext = "Отмена";
+__main_folderdialog.mnuOKtext = "Принять";
+if (__main_folderdialog.ShowDialog("\\")) {
 __main_tbpath.Text = __main_folderdialog.SelectedDir;
 }
 return "";
