@@ -510,13 +510,12 @@ Application.DoEvents();
 // An empty count also lands here, because LCompareEqual treats "" as "0".
 if ( LCompareEqual(var__main_shotscount, "0") ) {
 if ( (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul)) > 0  ) {
-// The start time is kept as a tick string; there are 10,000,000 ticks per second, hence the
-// division by 1e+007. With delay 5 the loop runs for just over 5 seconds.
+// The start time is kept as a tick string. With delay 5 the loop runs for just over 5 seconds.
 var__main_s_startticks = System.DateTime.Now.Ticks.ToString(cul);
 // Counts only the saved shots. It is reported at the end because the number of shots in this mode
 // depends on capture speed.
 var__main_s_savedcount = "0";
-while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul))) {
+while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : Double.Parse(var__main_s_startticks, cul))) / TimeSpan.TicksPerSecond <= (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul))) {
 __main_be.ScreenCapture(__main_rect.Value);
 // The folder is built again on every shot so that {Date} is re-expanded, and a missing folder is
 // recreated if it was removed.
@@ -596,7 +595,7 @@ var__main_shot = var__main_i3  == "" ? 0 : Double.Parse(var__main_i3, cul);
 while (var__main_shot <= var__main_lastshot) {
 var__main_s_startticks = System.DateTime.Now.Ticks.ToString(cul);
 // The wait comes before each capture, so the first shot is also taken only after delay seconds.
-while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : Double.Parse(var__main_s_startticks, cul))) / 1e+007 <= (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul))) {
+while ((System.DateTime.Now.Ticks - (var__main_s_startticks == "" ? 0 : Double.Parse(var__main_s_startticks, cul))) / TimeSpan.TicksPerSecond <= (var__main_delay == "" ? 0 : Double.Parse(var__main_delay, cul))) {
 Application.DoEvents();
 Thread.Sleep(10);
 }
@@ -1194,9 +1193,7 @@ double var__main_incValue;
 try  {
 var__main_badchars = new String[] {"\\", "/", ":", "*", "?", "<", ">", "|", "\""};
 var__main_ctr = "0";
-// The loop bound must equal the array length, nine, or characters are skipped or the index goes
-// past the end.
-var__main_endValue = (9 - 1);
+var__main_endValue = var__main_badchars.Length - 1;
 var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
 var__main_s_filename = var__main_s_filename.Replace(var__main_badchars[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))], var__main_replacetochar);
@@ -1221,7 +1218,7 @@ double var__main_incValue;
 try  {
 var__main_badpathchars = new String[] {"/", "*", "?", "<", ">", "|", "\""};
 var__main_ctr = "0";
-var__main_endValue = (7 - 1);
+var__main_endValue = var__main_badpathchars.Length - 1;
 var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
 if (var__main_s_filename.IndexOf(var__main_badpathchars[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))], 0) != -1) {
@@ -1248,7 +1245,7 @@ double var__main_incValue;
 try  {
 var__main_badnamechars = new String[] {"*", "?", "<", ">", "|", "\""};
 var__main_ctr = "0";
-var__main_endValue = (6 - 1);
+var__main_endValue = var__main_badnamechars.Length - 1;
 var__main_incValue = var__main_ctr  == "" ? 0 : Double.Parse(var__main_ctr, cul);
 while (var__main_incValue <= var__main_endValue) {
 if (var__main_s_filename.IndexOf(var__main_badnamechars[(int)(var__main_ctr == "" ? 0 : Double.Parse(var__main_ctr, cul))], 0) != -1) {
