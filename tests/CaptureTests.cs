@@ -37,7 +37,7 @@ public class CaptureTests
 		using (Stream stream = File.OpenRead(file)) return new Bitmap(Image.FromStream(stream));
 	}
 
-	// Job 8: the capture taken at the start is saved, zoomed, under the expanded name and folder.
+	// The capture taken at the start is saved, zoomed, under the expanded name and folder.
 	[Fact]
 	public void WholeScreenSavesTheStartCaptureAndOffersToOpenIt()
 	{
@@ -65,7 +65,7 @@ public class CaptureTests
 		foreach (Point point in points) Assert.NotEqual(Color.Red.ToArgb(), bmp.GetPixel(point.X, point.Y).ToArgb());
 	}
 
-	// Job 9: the red guide, the rubber band, OK and Cancel, and the live area saved at its size.
+	// The red guide, the rubber band, OK and Cancel, and the live area saved at its size.
 	[Fact]
 	public void AreaSavesTheDraggedPartOfTheScreen()
 	{
@@ -133,7 +133,7 @@ public class CaptureTests
 		}
 	}
 
-	// Job 10: each of the three modes, each run into the next numbered subfolder.
+	// Each of the three modes, each run into the next numbered subfolder.
 	[Fact]
 	public void AutoTakesItsShotsIntoTheNextNumberedFolder()
 	{

@@ -25,7 +25,7 @@ public class LibraryTests
 		return Color.FromArgb(value, value, value);
 	}
 
-	// Job 13: a picture loaded, turned, zoomed, painted on and saved.
+	// A picture loaded, turned, zoomed, painted on and saved.
 	[Fact]
 	public void BitmapExEditsAndSavesAPicture()
 	{
@@ -219,7 +219,7 @@ public class LibraryTests
 		Assert.Equal(unchecked((int)0xFF123456), be.GetPixel(2, 1));
 	}
 
-	// Job 13's screen capture: a window of a known colour is put on the X screen and read back.
+	// A window of a known colour is put on the X screen and read back.
 	[Fact]
 	public void ScreenCaptureReadsTheScreen()
 	{
@@ -231,7 +231,7 @@ public class LibraryTests
 		Assert.Equal(Color.FromArgb(10, 200, 30).ToArgb(), be.GetPixel(19, 9));
 	}
 
-	// Job 14: an alpha bitmap packed three columns to a pixel, changed, resized and saved.
+	// An alpha bitmap packed three columns to a pixel, changed, resized and saved.
 	[Fact]
 	public void AlphaIsPackedEditedResizedAndSaved()
 	{
@@ -287,7 +287,7 @@ public class LibraryTests
 		return bmp;
 	}
 
-	// Job 15: the bucket fills only the start colour; the paint pot fills up to the stop colour.
+	// The bucket fills only the start colour; the paint pot fills up to the stop colour.
 	[Fact]
 	public void FloodFillFillsUpToItsBoundary()
 	{
@@ -323,7 +323,7 @@ public class LibraryTests
 		return new[] { 0, 1, 2, 3, 4, 5, 6, 7, 8, 9 }.Select(x => (int)bmp.GetPixel(x, 0).R).ToArray();
 	}
 
-	// Job 16: a fade and the four moves, split at 30 percent.
+	// A fade and the four moves, split at 30 percent.
 	[Fact]
 	public void SlideShowTransitionsSplitAtThePercent()
 	{
@@ -360,7 +360,7 @@ public class LibraryTests
 
 	static readonly string IconFile = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "data", "test.ico");
 
-	// Job 17: an icon from an .ico file, as a bitmap, and through coredll's ExtractIconEx.
+	// An icon from an .ico file, as a bitmap, and through coredll's ExtractIconEx.
 	[Fact]
 	public void IconIsReadFromAnIcoFile()
 	{
@@ -380,7 +380,6 @@ public class LibraryTests
 		Assert.Equal(16, icon.Width);
 	}
 
-	// Job 18.
 	[Fact]
 	public void DeviceInfoGivesTheOSAndThePrimaryScreen()
 	{

@@ -9,7 +9,7 @@ using Xunit;
 
 public class ProgramTests
 {
-	// Job 1: a first run writes the defaults, captures the screen and shows the menu over it.
+	// A first run writes the defaults, captures the screen and shows the menu over it.
 	[Fact]
 	public void StartWritesTheDefaultsAndShowsTheMenuOverTheCapture()
 	{
@@ -37,7 +37,6 @@ public class ProgramTests
 		}
 	}
 
-	// Job 2.
 	[Fact]
 	public void CaptionButtonShowsTheVersion()
 	{
@@ -49,7 +48,7 @@ public class ProgramTests
 		}
 	}
 
-	// Job 11: the Exit button ends the message loop, and with it the program.
+	// The Exit button ends the message loop, and with it the program.
 	[Fact]
 	public void ExitEndsTheProgram()
 	{
@@ -62,7 +61,7 @@ public class ProgramTests
 		}
 	}
 
-	// Job 12: a failing sub asks whether to go on; Yes keeps the program, No ends it.
+	// A failing sub asks whether to go on; Yes keeps the program, No ends it.
 	[Fact]
 	public void FailingSubAsksToContinueOrQuit()
 	{

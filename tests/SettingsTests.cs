@@ -35,7 +35,7 @@ public class SettingsTests
 		Assert.False(p.Ui(() => p.Control<Form>("__main_fmsettings").Visible));
 	}
 
-	// Job 3: the form opens with the settings, saves the new ones on closing, and opens again with them.
+	// The form opens with the settings, saves the new ones on closing, and opens again with them.
 	[Fact]
 	public void SettingsFormShowsChecksAndSavesTheSettings()
 	{
@@ -146,7 +146,7 @@ public class SettingsTests
 		}
 	}
 
-	// Job 4: {Date} and {Time} go in at the caret of the box that had the focus last, once.
+	// {Date} and {Time} go in at the caret of the box that had the focus last, once.
 	[Fact]
 	public void PatternButtonsInsertAtTheCaretOfTheLastFocusedBox()
 	{
@@ -171,7 +171,7 @@ public class SettingsTests
 		}
 	}
 
-	// Job 5: the folder picked in the dialog lands in the folder box; Cancel leaves the box alone.
+	// The folder picked in the dialog lands in the folder box; Cancel leaves the box alone.
 	[Fact]
 	public void FolderChooserFillsTheFolderBox()
 	{
@@ -206,7 +206,7 @@ public class SettingsTests
 		return null;
 	}
 
-	// Job 6: the help button opens Readme.txt beside the program with the desktop's opener.
+	// The help button opens Readme.txt beside the program with the desktop's opener.
 	[Fact]
 	public void HelpOpensTheReadmeBesideTheProgram()
 	{
@@ -221,7 +221,7 @@ public class SettingsTests
 		}
 	}
 
-	// Job 7: the hardware keys panel exists only on the device; on the desktop the button does nothing.
+	// The hardware keys panel exists only on the device; on the desktop the button does nothing.
 	[Fact]
 	public void HardKeysDoNothingOnTheDesktop()
 	{
