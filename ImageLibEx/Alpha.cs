@@ -236,7 +236,7 @@ namespace ImageLibEx
 			for (int y = 0; y < alpha.Height; y++)
 			{
 				b = op + y * jump;
-				p = (byte*)pptr + y * pjump;
+				p = pptr + y * pjump;
 				// The three bytes of a packed pixel become three grey pixels, in memory order.
 				for (int x = 0; x < alpha.Width; x++)
 				{
@@ -292,7 +292,7 @@ namespace ImageLibEx
 			for (int y = 0; y < stretched.Height; y++)
 			{
 				b = op + y * jump;
-				p = (byte*)pptr + y * pjump;
+				p = pptr + y * pjump;
 
 				for (int x = 0; x < stretched.Width; x++)
 				{

@@ -15,8 +15,7 @@ namespace bDeviceInfo
         /* GetOSVersionString  */
         public string GetOSVersionString()
         {
-            string strReturn = System.Environment.OSVersion.ToString();
-            return strReturn;
+            return System.Environment.OSVersion.ToString();
         }
 
         /* GetDisplayHeight  */
@@ -24,15 +23,13 @@ namespace bDeviceInfo
         {
             // Bounds covers the whole primary display in pixels, including the taskbar area; use
             // WorkingArea instead if only the usable desktop region is wanted.
-            int intReturn = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
-            return intReturn;
+            return System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height;
         }
 
         /* GetDisplayWidth  */
         public int GetDisplayWidth()
         {
-            int intReturn = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
-            return intReturn;
+            return System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width;
         }
 
         public void Dispose() { }
